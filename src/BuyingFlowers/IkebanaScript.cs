@@ -1,0 +1,20 @@
+using DG.Tweening;
+using FenveFen;
+using FenveFen.IAP;
+using FenveFen.Utilities;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace BuyingFlowers
+{
+    /// <summary>
+    /// This is a value type, so copies get their own fields. The indexes array is still shared by
+    /// reference between copies.
+    /// </summary>
+    [SerializeField]
+    public struct IkebanaScript
+    {
+        public Sprite full;
+        public int[] indexes;
+    }
+}

@@ -1,0 +1,207 @@
+using FenveFen;
+using System.Collections.Generic;
+using PromoPlugin;
+using UnityEngine;
+
+namespace PromoPlugin
+{
+    public class PromoUI : MonoBehaviour, IExternalLink, IExternalLinkView, IExternalLinkBuilder
+    {
+        protected CanvasGroup canvas_group;
+
+        protected bool is_initialized;
+
+        public int max_buttons_to_show = 10;
+
+        public float weight_scale = 0.25f;
+
+        protected List<PackageData> items = new List<PackageData>();
+
+        protected List<int> items_order = new List<int>();
+
+        private Vector3 own_scale = Vector3.one;
+
+        public bool IsStatic => true;
+
+        protected virtual void Awake()
+        {
+            is_initialized = false;
+            own_scale = base.transform.localScale;
+            canvas_group = GetComponent<CanvasGroup>();
+            if (canvas_group == null)
+            {
+                canvas_group = base.gameObject.AddComponent<CanvasGroup>();
+            }
+            Canvas componentInParent = GetComponentInParent<Canvas>();
+            if (componentInParent != null)
+            {
+                componentInParent.pixelPerfect = false;
+            }
+            HidePromo(hide: true);
+        }
+
+        protected virtual void OnEnable()
+        {
+            if (ServiceUtils.IsMobilePlatform())
+            {
+                Init();
+                Subscribe();
+            }
+            else
+            {
+                base.gameObject.SetActive(value: false);
+            }
+        }
+
+        protected virtual void OnDisable()
+        {
+            if (ServiceUtils.IsMobilePlatform())
+            {
+                Unsubscribe();
+                DestroyLink();
+            }
+        }
+
+        protected virtual void OnPackageReceived(PackageData data)
+        {
+            if (!items.Contains(data))
+            {
+                items.Add(data);
+                ReorderItems();
+            }
+        }
+
+        private void Subscribe()
+        {
+            PromoModule.OnPackageReceived += OnPackageReceived;
+        }
+
+        private void Unsubscribe()
+        {
+            PromoModule.OnPackageReceived -= OnPackageReceived;
+        }
+
+        protected void HidePromo(bool hide)
+        {
+            base.transform.localScale = (hide ? Vector3.zero : own_scale);
+        }
+
+        private void Init()
+        {
+            items.Clear();
+            if (PromoModule.Instance != null)
+            {
+                items.AddRange(PromoModule.Instance.GetPromoItems(max_buttons_to_show));
+            }
+            else
+            {
+                Debug.LogError("PromoModule: PromoModule is not present on the scene");
+                return;
+            }
+            if (items.Count > 0)
+            {
+                ReorderItems();
+                RefreshUI();
+                if (PromoModule.debug)
+                {
+                    PrintPromoSet(items);
+                }
+            }
+        }
+
+        protected virtual void RefreshUI()
+        {
+        }
+
+        private PackageData GetItem(int index)
+        {
+            return items[items_order[index]];
+        }
+
+        private void ReorderItems()
+        {
+            items_order.Clear();
+            float num = float.MinValue;
+            float num2 = float.MaxValue;
+            List<int> list = new List<int>();
+            for (int i = 0; i < items.Count; i++)
+            {
+                float app_weight = items[i].app_weight;
+                if (app_weight > num)
+                {
+                    num = app_weight;
+                }
+                if (app_weight < num2)
+                {
+                    num2 = app_weight;
+                }
+            }
+            int num3 = Mathf.CeilToInt((float)items.Count * weight_scale);
+            for (int j = 0; j < items.Count; j++)
+            {
+                int item = Mathf.CeilToInt(Mathf.Clamp(items[j].app_weight / num * (float)num3, 1f, num3));
+                list.Add(item);
+            }
+            for (int k = 0; k < items.Count; k++)
+            {
+                items_order.Add(k);
+            }
+            for (int l = 0; l < list.Count; l++)
+            {
+                if (list[l] <= 1)
+                {
+                    continue;
+                }
+                int c = Mathf.FloorToInt(items_order.Count / list[l]);
+                int num4 = items_order.FindIndex((int X) => X == l);
+                if (num4 >= 0)
+                {
+                    for (int m = 0; m < list[l] - 1; m++)
+                    {
+                        int num5 = (num4 + (m + 1) * c + m) % items_order.Count;
+                        items_order.Insert(num5, l);
+                    }
+                }
+                else
+                {
+                    Debug.LogError("PromoModule: " + items[l].app_bundle + " not found in repeatings");
+                }
+            }
+            if (PromoModule.debug)
+            {
+                string text = "Repeatings:";
+                for (int n = 0; n < items_order.Count; n++)
+                {
+                    text = text + "\n" + GetItem(n).app_bundle;
+                }
+                Debug.Log("PromoModule: " + text);
+            }
+        }
+
+        private void PrintPromoSet(List<PackageData> set)
+        {
+            string text = "PromoUI GetItems(), received items " + items.Count + "\n";
+            for (int i = 0; i < set.Count; i++)
+            {
+                string text2 = text;
+                text = text2 + "| " + set[i].app_bundle + " | " + set[i].app_alias + " | " + set[i].app_name + "|\n";
+            }
+            Debug.Log("PromoModule: " + text);
+        }
+
+        public void Show(bool param)
+        {
+            HidePromo(!param);
+        }
+
+        public void CreateLink()
+        {
+            ExternalLinksManager.Instance.AddLink(this);
+        }
+
+        public void DestroyLink()
+        {
+            ExternalLinksManager.Instance.DeleteLink(this);
+        }
+    }
+}
