@@ -1,0 +1,9 @@
+namespace FenveFen
+{
+    /// <summary>
+    /// An ad network behind the ads manager.
+    /// </summary>
+    public interface IAdProvider
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class DataScriptTests
+    {
+        [Fact]
+        public void FreshSaveStartsAtStageOne()
+        {
+            using Play play = new Play();
+            Assert.Equal(1, DataScript.Instance.CurrentStage);
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(-1)]
+        public void StageWritesAreIgnoredAtZeroOrTheEnd(int stage)
+        {
+            using Play play = Play.AtStage(stage);
+            DataScript.Instance.CurrentStage = 5;
+            Assert.Equal(stage, DataScript.Instance.CurrentStage);
+        }
+
+        [Fact]
+        public void StagePastFifteenBecomesTheEndAndIsSaved()
+        {
+            using Play play = Play.AtStage(15);
+            DataScript.Instance.CurrentStage++;
+            Assert.Equal(-1, DataScript.Instance.CurrentStage);
+            Assert.Equal(-1, PlayerPrefs.GetInt("CurrentLevel"));
+        }
+    }
+}

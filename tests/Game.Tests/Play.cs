@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Text;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// One fresh game as the player runs it, with its own save folder and captured log.
+    /// </summary>
+    public sealed class Play : IDisposable
+    {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        public readonly StringBuilder Log = new StringBuilder();
+
+        public Play(Action prefs = null, bool start = false)
+        {
+            Directory.CreateDirectory(Dir);
+            EngineHost.Output = line => Log.AppendLine(line);
+            Host.Boot(Dir, prefs, start);
+        }
+
+        /// <summary>
+        /// A game whose save holds the given stage.
+        /// </summary>
+        public static Play AtStage(int stage, Action prefs = null)
+        {
+            return new Play(() => { PlayerPrefs.SetInt("CurrentLevel", stage); prefs?.Invoke(); });
+        }
+
+        public Play Run(params string[] commands)
+        {
+            foreach (string command in commands)
+                Host.Execute(command);
+            return this;
+        }
+
+        public string Scene => SceneManager.GetActiveScene().name;
+
+        public void Dispose()
+        {
+            EngineHost.Output = Console.WriteLine;
+            Directory.Delete(Dir, true);
+        }
+    }
+}
