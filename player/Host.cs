@@ -5,7 +5,6 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 namespace Player
 {
@@ -121,20 +120,9 @@ namespace Player
             GameObject target = Find(name);
             if (target == null)
                 return;
-            Button button = target.GetComponent<Button>();
-            Toggle toggle = target.GetComponent<Toggle>();
+            // A UI Button or Toggle is clicked through its pointer-click handler.
             IPointerClickHandler[] handlers = target.GetComponents<IPointerClickHandler>();
-            if (button != null)
-            {
-                if (button.interactable && button.enabled)
-                    button.onClick.Invoke();
-            }
-            else if (toggle != null)
-            {
-                if (toggle.interactable && toggle.enabled)
-                    toggle.isOn = !toggle.isOn;
-            }
-            else if (handlers.Length > 0)
+            if (handlers.Length > 0)
             {
                 foreach (IPointerClickHandler handler in handlers)
                     handler.OnPointerClick(new PointerEventData(null));
