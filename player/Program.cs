@@ -14,6 +14,8 @@ namespace Player
             while ((line = Console.ReadLine()) != null)
                 if (!Host.Execute(line))
                     return;
+            // End of input without quit: the intro plays on to the map.
+            Host.Execute("wait 10");
         }
     }
 }
