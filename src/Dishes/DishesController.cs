@@ -179,6 +179,7 @@ namespace Dishes
                     }
 
                     m_Cloud.gameObject.SetActive(true);
+                    m_Cloud.state.Complete += OnCompleteFatherCloud;
                     m_Cloud.state.SetAnimation(0, "Show", false);
                     AudioController.PlaySound("fx-19", AudioController.StreamGroup.FX, 1, false, 1);
                     AudioController.PlaySound("hp-30", AudioController.StreamGroup.FX, 1, false, 1);
