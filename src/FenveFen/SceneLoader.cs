@@ -1,4 +1,5 @@
 using System.Collections;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -29,6 +30,24 @@ namespace FenveFen
             if (m_IsSwitching)
                 return;
             StartCoroutine(Transition(duration < 0 ? m_DefaultDuration : duration, () => SceneManager.LoadScene(target.ToString(), mode)));
+        }
+
+        /// <summary>
+        /// The same fade as a scene switch, loading nothing: covered runs while the screen is covered.
+        /// </summary>
+        public void SimulateTransition(TweenCallback covered)
+        {
+            if (m_IsSwitching)
+                return;
+            StartCoroutine(Transition(m_DefaultDuration, () => covered()));
+        }
+
+        /// <summary>
+        /// Hands the override of the banner settings on to the ads manager.
+        /// </summary>
+        public void OverrideBannerSettings(bool value)
+        {
+            ManagerGoogle.Instance.OverrideBannerSettings(value);
         }
 
         IEnumerator Transition(float duration, System.Action covered)
