@@ -1,3 +1,4 @@
+using Tutorial;
 using UnityEngine;
 
 namespace CashRegister
@@ -42,13 +43,14 @@ namespace CashRegister
         }
 
         /// <summary>
-        /// One tap only: the item is locked again until the next Activate.
+        /// One tap only: the item is locked again until the next Activate, and the tap hint goes.
         /// </summary>
         private void OnMouseDown()
         {
             if (isActive)
             {
                 isActive = false;
+                TutorialManager.Instance.Stop();
                 CashRegisterController.Instance.Move(this);
             }
         }

@@ -198,6 +198,7 @@ namespace UnityEngine
         public Shader shader { get { return sh; } set { sh = value; } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return props.TryGetValue("_MainTex_Offset", out object v) && v is Vector2 o ? o : Vector2.zero; } set { props["_MainTex_Offset"] = value; } }
 
         public void SetColor(string name, Color value) { props[name] = value; }
         public Color GetColor(string name) { return props.TryGetValue(name, out object v) && v is Color c ? c : default(Color); }
