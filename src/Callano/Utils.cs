@@ -10,7 +10,7 @@ namespace Callano
         /// The start time is a random point between 0 and the full duration, both ends included.
         /// This desynchronises copies playing the same animation.
         /// </summary>
-        public static TrackEntry SetAnimationAtRandomFrame(this Spine.AnimationState state, int trackIndex, string animationName, bool loop)
+        public static TrackEntry SetAnimationAtRandomFrame(this Spine.AnimationState state, int trackIndex, string animationName, bool loop = true)
         {
             TrackEntry track = state.SetAnimation(trackIndex, animationName, loop);
             track.TrackTime = Random.Range(0f, track.Animation.Duration);

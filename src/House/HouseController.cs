@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Callano;
 using House;
+using RotateMode = DG.Tweening.RotateMode;
 
 namespace House
 {
@@ -165,7 +166,7 @@ namespace House
         {
             if (e.data.name == EVENT_PICK_UP)
             {
-                m_Fans[1].transform.DOKill();
+                m_Fans[1].transform.DOKill(true);
                 m_Fans[1].gameObject.SetActive(false);
             }
         }
