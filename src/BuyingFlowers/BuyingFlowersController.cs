@@ -4,6 +4,7 @@ using UnityEngine;
 using Spine.Unity;
 using DG.Tweening;
 using Spine;
+using FenveFen;
 
 
 namespace BuyingFlowers

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using FenveFen;
 using FenveFen.IAP;
-using FenveFen.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 
