@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Spine;
 using DG.Tweening;
 using System.Collections.Generic;
-using MakeFan.Localization;
 using Tutorial;
 using FenveFen;
 using Callano;
@@ -278,9 +277,7 @@ namespace MakeFan
                     {
                         m_FatherLeo.state.SetAnimation(0, "Whisper", false);
                         AudioController.PlaySound("bormot1");
-                        // The wait is based on the length of the "bormot" clip, while "bormot1" is
-                        // the one that plays.
-                        DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("bormot").length + 0.3f, () =>
+                        DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("bormot1").length + 0.3f, () =>
                         {
                             // Zooms back out to the normal view before the father makes his fan.
                             Camera.main.DOOrthoSize(5f, 1f);

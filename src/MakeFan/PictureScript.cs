@@ -375,8 +375,7 @@ namespace MakeFan
                 DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("hp-6").length + 0.3f, () =>
                 {
                     AudioController.PlaySound("hp-7", AudioController.StreamGroup.FX);
-                    // This delay uses the length of hp-6 while hp-7 is playing.
-                    DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("hp-6").length + 0.3f, () =>
+                    DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("hp-7").length + 0.3f, () =>
                     {
                         MakeFanController.Instance.ViewDottedLine(0);
                         SetStage(Stage.Swipe1);
@@ -408,7 +407,7 @@ namespace MakeFan
             DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("hp-6").length + 0.3f, () =>
             {
                 AudioController.PlaySound("hp-7", AudioController.StreamGroup.FX);
-                DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("hp-6").length + 0.3f, () =>
+                DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("hp-7").length + 0.3f, () =>
                 {
                     MakeFanController.Instance.ViewDottedLine(0);
                     SetStage(Stage.Swipe1);
