@@ -1,6 +1,9 @@
 using FenveFen;
+using FenveFen.PurchaseDialogue;
+using RateMePlugin;
 using Tutorial;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Player.Scenes
 {
@@ -25,6 +28,24 @@ namespace Player.Scenes
             finger.gameObject.SetActive(false);
             Kit.Set(tutorial, "m_Finger", finger);
             root.AddComponent<KeyListener>();
+            root.AddComponent<ExternalLinksManager>();
+            Dialogue<PurchaseMeService>(root, "PurchaseDialogue");
+            RateMeModule rateMe = Dialogue<RateMeModule>(root, "RateMeDialogue");
+            Kit.Set(rateMe, "m_Message", Kit.Obj("Message", rateMe.pannel));
+            Kit.Set(rateMe, "m_CustomMessage", Kit.Obj("CustomMessage", rateMe.pannel));
+            Kit.Obj("Rate", rateMe.pannel).AddComponent<Button>().onClick.AddListener(rateMe.Rate);
+        }
+
+        /// <summary>
+        /// A dialogue that leads out of the game: its panel and the blocker that closes it.
+        /// </summary>
+        static T Dialogue<T>(GameObject root, string name) where T : DialoguePanel
+        {
+            T dialogue = Kit.Obj(name + "Service", root.transform).AddComponent<T>();
+            dialogue.pannel = Kit.Obj(name, dialogue.transform).AddComponent<RectTransform>();
+            dialogue.blocker = Kit.Obj("Blocker", dialogue.transform).AddComponent<CanvasBlocker>().gameObject;
+            dialogue.contains_external_links = true;
+            return dialogue;
         }
     }
 }

@@ -29,7 +29,23 @@ namespace FenveFen
         {
             if (m_IsSwitching)
                 return;
-            StartCoroutine(Transition(duration < 0 ? m_DefaultDuration : duration, () => SceneManager.LoadScene(target.ToString(), mode)));
+            System.Action go = () => StartCoroutine(Transition(duration < 0 ? m_DefaultDuration : duration, () => SceneManager.LoadScene(target.ToString(), mode)));
+            if (System.Enum.TryParse(SceneManager.GetActiveScene().name, out Scenes current) && OffersManager.ShowOffers(current, target))
+            {
+                // An offer's dialogue is on screen: the switch goes on once it closes and unlocks the canvas.
+                m_IsSwitching = true;
+                CanvasBlocker.Callback closed = null;
+                closed = locked =>
+                {
+                    if (locked)
+                        return;
+                    CanvasBlocker.OnCanvasLocked -= closed;
+                    go();
+                };
+                CanvasBlocker.OnCanvasLocked += closed;
+                return;
+            }
+            go();
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Game.Tests
 
             play.Run("click " + wanted, "wait 2");
             Assert.False(cloud.gameObject.activeSelf);
-            play.Run("wait 3");
+            play.Run("wait 3").CloseDialogue();
             Assert.Equal("CashRegister", play.Scene);
             Assert.Equal(int.Parse(wanted.Substring(4)) - 1, PlayerPrefs.GetInt("DishID"));
             Assert.Equal(DataScript.Product.Dish, DataScript.Instance.TypeProduct);

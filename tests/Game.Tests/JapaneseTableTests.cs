@@ -9,7 +9,7 @@ namespace Game.Tests
         public void WrongTableThenGoodTableBuysTheTableAtTheCashRegister()
         {
             using Play play = Play.AtStage(4);
-            play.Run("scene JapaneseTable", "wait 50", "click Table1", "wait 5", "click Table2", "wait 25");
+            play.Run("scene JapaneseTable", "wait 50", "click Table1", "wait 5", "click Table2", "wait 25").CloseDialogue();
             Assert.Equal("CashRegister", play.Scene);
             Assert.Equal(DataScript.Product.Table, DataScript.Instance.TypeProduct);
             Assert.DoesNotContain("error:", play.Log.ToString());

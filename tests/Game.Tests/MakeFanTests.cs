@@ -20,7 +20,7 @@ namespace Game.Tests
         public void OneFanThenStopSavesTheNextStageAndReturnsToTheMap()
         {
             using Play play = Play.AtStage(2);
-            play.Run(ToTheSheets).Run("click GoodSheet", "wait 1").Run(Fold("Picture2")).Run("click Stop", "wait 25");
+            play.Run(ToTheSheets).Run("click GoodSheet", "wait 1").Run(Fold("Picture2")).Run("click Stop", "wait 25").CloseDialogue();
             Assert.Equal("Map", play.Scene);
             Assert.Equal(3, PlayerPrefs.GetInt("CurrentLevel"));
             string log = play.Log.ToString();
@@ -54,7 +54,7 @@ namespace Game.Tests
             play.Run("click Picture1", "wait 2.5");
             Assert.Null(GameObject.Find("Finger"));
             play.Run(Fold("Picture1").Skip(2).ToArray()).Run("click PlayAgain", "wait 1", "click GoodSheet", "wait 1");
-            play.Run(Fold("Picture3")).Run("wait 25");
+            play.Run(Fold("Picture3")).Run("wait 25").CloseDialogue();
             Assert.Equal("Map", play.Scene);
             Assert.Equal(3, PlayerPrefs.GetInt("CurrentLevel"));
             Assert.Equal(3, play.Log.ToString().Split("sound hp-12").Length - 1);

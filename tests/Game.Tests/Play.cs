@@ -40,6 +40,15 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>
+        /// Closes the dialogue an offer opened on leaving a scene, as a user does (a click on its
+        /// blocker), and lets the switch go on.
+        /// </summary>
+        public Play CloseDialogue()
+        {
+            return Run("click Blocker", "wait 1");
+        }
+
         public string Scene => SceneManager.GetActiveScene().name;
 
         public void Dispose()

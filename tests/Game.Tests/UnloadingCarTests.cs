@@ -11,7 +11,7 @@ namespace Game.Tests
         public void CarryingEveryGoodInReturnsToTheMapAtTheNextStage()
         {
             using Play play = Play.AtStage(11);
-            play.Run("scene UnloadingCar", "wait 20", "click Table", "wait 2", "click Ikebana", "click Good2", "click Dish", "click Good4", "wait 3");
+            play.Run("scene UnloadingCar", "wait 20", "click Table", "wait 2", "click Ikebana", "click Good2", "click Dish", "click Good4", "wait 3").CloseDialogue();
             Assert.Equal("Map", play.Scene);
             Assert.Equal(12, PlayerPrefs.GetInt("CurrentLevel"));
             Assert.DoesNotContain("error:", play.Log.ToString());

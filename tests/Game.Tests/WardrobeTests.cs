@@ -9,7 +9,7 @@ namespace Game.Tests
         public void TheChosenKimonoIsSavedAndTheGameGoesToTheCashRegister()
         {
             using Play play = Play.AtStage(7);
-            play.Run("scene Wardrobe", "wait 20", "click Kimono3", "click Choice", "wait 15");
+            play.Run("scene Wardrobe", "wait 20", "click Kimono3", "click Choice", "wait 15").CloseDialogue();
             Assert.Equal(3, PlayerPrefs.GetInt("KimonoID"));
             Assert.Equal(DataScript.Product.Kimono, DataScript.Instance.TypeProduct);
             Assert.Equal("CashRegister", play.Scene);
