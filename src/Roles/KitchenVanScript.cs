@@ -170,7 +170,7 @@ namespace Roles
 
                 // The path name depends on the screen ratio, so the circles stay inside the bowl
                 // on 4:3 screens.
-                if (DataScript.Instance.GetResolution() == Resolution._4x3)
+                if (DataScript.Instance.GetResolution() == DataScript.Resolutions._4x3)
                 {
                     gameObject.transform.FollowPath("Thierd_4x3", speed, Alrelix.FollowType.Loop, Alrelix.FollowDirection.Forward);
                 }

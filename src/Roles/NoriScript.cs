@@ -141,7 +141,7 @@ namespace Roles
             else
             {
                 m_MovePosition.gameObject.SetActive(true);
-                DataScript.Instance.StartAnimation(m_MovePosition.GetComponent<SpriteRenderer>(), 0.5f);
+                DataScript.Instance.StartAnimation(m_MovePosition.GetComponent<SpriteRenderer>(), 0.5f, false);
                 if (RolesController.Instance.isTutorial)
                 {
                     // A single-point path: the finger slides from the sheet straight to the drop

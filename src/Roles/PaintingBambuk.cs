@@ -4,6 +4,8 @@ using UnityEngine;
 
 namespace Roles
 {
+    using Point = Effects.Point;
+
     /// <summary>
     /// Место для быренья
     /// </summary>

@@ -5,6 +5,7 @@ namespace Roles
     using UnityEngine;
     using UnityEngine.UI;
     using System;
+    using Point = Effects.Point;
 
     /// <summary>
     /// Reveals the sprite's own pixels onto a blank copy as the target is dragged over it, and

@@ -358,9 +358,9 @@ namespace Roles
         {
             target = _target;
 
-            // The Standart aspect ratio uses its own orbit pivot. Every other ratio keeps the
+            // The Standart (4:3) aspect ratio uses its own orbit pivot. Every other ratio keeps the
             // default.
-            if (DataScript.Instance.GetResolution() == ASPECT_RATIO.Standart) position = new Vector2(-0.539f, 3.42f);
+            if (DataScript.Instance.GetResolution() == DataScript.Resolutions._4x3) position = new Vector2(-0.539f, 3.42f);
         }
 
         /// <summary>
@@ -375,6 +375,19 @@ namespace Roles
             m_White.color = new Color(1 - (1 - brown.r) * nowColor, 1 - (1 - brown.g) * nowColor, 1 - (1 - brown.b) * nowColor, 1);
         }
 
+
+        /// <summary>
+        /// Tap-mode mixing: the change Move makes from 0 to 1, played over time seconds while the
+        /// grain drifts around the pivot near _target.
+        /// </summary>
+        public void StartMove(Transform _target, float time)
+        {
+            Init(_target);
+            this.time = time;
+            isMove = true;
+            m_SpriteRenderer.DOColor(new Color(1, 1, 1, 0), time).SetId(RolesController.Instance.GetID());
+            m_White.DOColor(brown, time).SetId(RolesController.Instance.GetID());
+        }
 
         public void StopMove()
         {

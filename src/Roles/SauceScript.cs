@@ -100,7 +100,7 @@ namespace Roles
                     m_Particle.Play();
                     RolesController.Instance.ActivateRiceInPlate();
                     // 4:3 screens use their own path, presumably laid out for that aspect ratio.
-                    if (DataScript.Instance.GetResolution() == Resolution.ASPECT4x3)
+                    if (DataScript.Instance.GetResolution() == DataScript.Resolutions._4x3)
                     {
                         transform.FollowPath("Second_4x3", speed, FollowType.Loop, FollowDirection.Forward);
                     }

@@ -1,0 +1,16 @@
+namespace Effects
+{
+    /// <summary>
+    /// A pixel position in a texture: column x, row y.
+    /// </summary>
+    public class Point
+    {
+        public int x, y;
+
+        public Point(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+    }
+}
