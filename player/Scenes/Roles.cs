@@ -33,13 +33,6 @@ namespace Player.Scenes
             return pieces;
         }
 
-        static SkeletonAnimation Skeleton(string name, SkeletonDataAsset data, Transform parent, float x, float y)
-        {
-            SkeletonAnimation skeleton = Kit.Skeleton(name, data, parent, x, y);
-            skeleton.gameObject.AddComponent<MeshRenderer>();
-            return skeleton;
-        }
-
         static PathData Path(string name, params float[] xy)
         {
             PathData path = ScriptableObject.CreateInstance<PathData>();
@@ -65,7 +58,7 @@ namespace Player.Scenes
             Kit.Set(controller, "m_SpriteDefault", new Material(Shader.Find("Sprites/Default")));
 
             // The pan pours rice in the bowl; its Take animation raises MaskEvent.
-            SkeletonAnimation panSkeleton = Skeleton("Pan", SkeletonDataAsset.Placeholder("Pan").Anim("Take", 1f, ("MaskEvent", 0.3f)), start, -3, 0);
+            SkeletonAnimation panSkeleton = Kit.Skeleton("Pan", SkeletonDataAsset.Placeholder("Pan").Anim("Take", 1f, ("MaskEvent", 0.3f)), start, -3, 0);
             panSkeleton.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
             PanScript pan = panSkeleton.gameObject.AddComponent<PanScript>();
             Kit.Set(pan, "m_MovePosition", At("PanMovePosition", start, -1, 1));
@@ -87,7 +80,7 @@ namespace Player.Scenes
 
             SkeletonDataAsset rollMatData = SkeletonDataAsset.Placeholder("RollMat").Anim("BambooSpinEnd", 1f, ("SpinEndEvent1", 0.5f))
                 .Skin("Bamboo1").Skin("Bamboo2").Skin("Bamboo3");
-            SkeletonAnimation rollMatSkeleton = Skeleton("RollMat", rollMatData, basic, 2, -3.5f);
+            SkeletonAnimation rollMatSkeleton = Kit.Skeleton("RollMat", rollMatData, basic, 2, -3.5f);
             rollMatSkeleton.gameObject.AddComponent<BoxCollider2D>();
             MoveBambukUpScript rollMat = rollMatSkeleton.gameObject.AddComponent<MoveBambukUpScript>();
             Kit.Set(rollMat, "m_MovePosition", At("RollMatMovePosition", basic, 2, -0.5f));
@@ -108,7 +101,7 @@ namespace Player.Scenes
                 mats[i].type = i;
                 mats[i].m_Painting = matPainting;
                 mats[i].m_MoveBambuk = rollMat;
-                Kit.Set(mats[i], "m_Bambuk", Skeleton("BambukSkeleton" + i, SkeletonDataAsset.Placeholder("Bambuk"), mat.transform, -6 + i * 1.5f, -4));
+                Kit.Set(mats[i], "m_Bambuk", Kit.Skeleton("BambukSkeleton" + i, SkeletonDataAsset.Placeholder("Bambuk"), mat.transform, -6 + i * 1.5f, -4));
                 Kit.Set(mats[i], "m_MovePosition", At("BambukMovePosition" + i, basic, 2, -0.5f));
                 Kit.Set(mats[i], "m_EndPosition", At("BambukEndPosition" + i, basic, 2, -2.5f));
                 SpriteRenderer contur = Kit.Renderer(Kit.Obj("BambooContur" + i, basic, 2, -1.5f));
@@ -145,7 +138,7 @@ namespace Player.Scenes
             Kit.Set(controller, "m_RiceManager", riceManager);
 
             // The sauce bottle pours over the bowl.
-            SkeletonAnimation sauceSkeleton = Skeleton("Sauce", SkeletonDataAsset.Placeholder("Sauce"), basic, 6, 3);
+            SkeletonAnimation sauceSkeleton = Kit.Skeleton("Sauce", SkeletonDataAsset.Placeholder("Sauce"), basic, 6, 3);
             sauceSkeleton.gameObject.AddComponent<BoxCollider2D>();
             SauceScript sauce = sauceSkeleton.gameObject.AddComponent<SauceScript>();
             Transform spout = At("SauceSpout", sauceSkeleton.transform, 5.7f, 2.7f);
@@ -184,7 +177,11 @@ namespace Player.Scenes
             RiceInPlateScript riceInPlateScript = riceInPlate.AddComponent<RiceInPlateScript>();
             riceInPlateScript.m_Splatter = Shader.Find("Splatter");
             for (int i = 1; i <= 3; i++)
-                Kit.Set(riceInPlateScript, "m_Rice" + i, Skeleton("RicePortion" + i, SkeletonDataAsset.Placeholder("Rice").Slot("Rice"), basic, 3, 2.5f));
+            {
+                SkeletonAnimation portion = Kit.Skeleton("RicePortion" + i, SkeletonDataAsset.Placeholder("Rice").Slot("Rice"), basic, 3, 2.5f);
+                portion.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Spine/Skeleton"));
+                Kit.Set(riceInPlateScript, "m_Rice" + i, portion);
+            }
             Kit.Set(riceInPlateScript, "m_MovePositionTop", At("RiceTop", basic, 2, -1));
             Kit.Set(riceInPlateScript, "m_MovePositionCenter", At("RiceCenter", basic, 2, -1.5f));
             Kit.Set(riceInPlateScript, "m_MovePositionBottom", At("RiceBottom", basic, 2, -2));
