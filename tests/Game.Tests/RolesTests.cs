@@ -21,9 +21,6 @@ namespace Game.Tests
         static Play Start()
         {
             Play play = Play.AtStage(12);
-            // Dragon is the next stage's scene; an empty one stands in until its builder exists.
-            if (Type.GetType("Player.Scenes.Dragon, Player") == null)
-                EngineHost.RegisterScene("Dragon", () => { });
             play.Run("scene Roles", "wait 4", "click Pan", "wait 7");
             return play.Run(Round);
         }
