@@ -21,13 +21,16 @@ public static class AudioController
     }
 
     /// <summary>
-    /// Plays the named clip on a free stream and returns its length (0 for a missing clip).
+    /// Plays the named clip on a free stream and returns its length (0 for a missing clip). With
+    /// sounds off nothing plays, but the length is still returned so callers keep their timing.
     /// </summary>
     public static float PlaySound(string name, StreamGroup group = StreamGroup.FX, float volume = 1f, bool loop = false, float pitch = 1f)
     {
         AudioClip clip = LanguageAudio.GetSoundByName(name);
         if (clip == null)
             return 0f;
+        if (!GameSettings.IsSoundsEnabled())
+            return clip.length;
 
         AudioSource source = m_Streams.Find(s => !s.isPlaying);
         if (source == null)
@@ -58,6 +61,8 @@ public static class AudioController
 
     public static void PlayMusic(string name, float volume)
     {
+        if (!GameSettings.IsMusicEnabled())
+            return;
         m_Music.clip = LanguageAudio.GetSoundByName(name);
         m_Music.volume = volume;
         m_Music.Play();

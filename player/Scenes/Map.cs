@@ -1,11 +1,17 @@
+using System;
+using System.Linq;
+using FenveFen;
 using Map;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Player.Scenes
 {
     /// <summary>
     /// The map: four areas (Area0-Area3), each a skeleton with a polygon collider and one hidden
-    /// location (Location0-Location3) holding the level buttons (Level1-Level15) of its stages.
+    /// location (Location0-Location3) holding the level buttons (Level1-Level15) of its stages. The
+    /// settings panel (Settings): MusicToggle, SoundsToggle, VibroToggle, one language toggle per
+    /// language (English, Russian) under a group, LangButton; SettingsButton shows or hides it.
     /// </summary>
     public static class Map
     {
@@ -29,6 +35,22 @@ namespace Player.Scenes
                 Kit.Set(areas[i], "m_Locations", new[] { location });
             }
             Kit.Set(controller, "m_MapLevels", areas);
+
+            GameObject settings = Kit.Obj("Settings");
+            foreach (AudioToggle.Toggles type in Enum.GetValues(typeof(AudioToggle.Toggles)))
+                Kit.Obj(type + "Toggle", settings.transform).AddComponent<AudioToggle>().ToggleType = type;
+            ToggleGroup group = Kit.Obj("Languages", settings.transform).AddComponent<ToggleGroup>();
+            Languages.Language[] languages = (Languages.Language[])Enum.GetValues(typeof(Languages.Language));
+            foreach (Languages.Language lang in languages)
+            {
+                LangToggle toggle = Kit.Obj(lang.ToString(), group.transform).AddComponent<LangToggle>();
+                toggle.lang = lang;
+                toggle.GetComponent<Toggle>().group = group;
+            }
+            Kit.Obj("LangButton", settings.transform).AddComponent<LangButton>().lang_array = languages.Select(l => Kit.Sprite(l.ToString())).ToArray();
+            Button button = Kit.Obj("SettingsButton").AddComponent<Button>();
+            button.gameObject.AddComponent<ButtonClickSound>();
+            button.onClick.AddListener(() => settings.SetActive(!settings.activeSelf));
         }
     }
 }
