@@ -42,7 +42,7 @@ namespace Game.Tests
                 picked[lit] = turn + 1;
                 play.Run("click Mask" + (turn + 1), "wait 1.5");
             }
-            play.Run("wait 5");
+            play.Run("wait 5").CloseDialogue();
             for (int i = 0; i < Characters.Length; i++)
                 Assert.Equal(picked[i], PlayerPrefs.GetInt("MaskID" + i, -1));
             Assert.Equal(15, PlayerPrefs.GetInt("CurrentLevel"));
