@@ -2,9 +2,7 @@
 
 using FenveFen;
 using FenveFen.IAP;
-using FenveFen.Utilities;
 using UnityEngine;
-using UnityEngine.Purchasing;
 
 #endregion namespaces
 
