@@ -5,7 +5,8 @@ namespace Player.Scenes
 {
     /// <summary>
     /// The map: four areas (Area0-Area3), each a skeleton with a polygon collider and one hidden
-    /// location (Location0-Location3) holding the level buttons (Level1-Level15) of its stages.
+    /// location (Location0-Location3) holding the level buttons (Level1-Level15) of its stages; two
+    /// buttons back to the start: Home (a UI button) and Back (a sprite between the areas).
     /// </summary>
     public static class Map
     {
@@ -29,6 +30,8 @@ namespace Player.Scenes
                 Kit.Set(areas[i], "m_Locations", new[] { location });
             }
             Kit.Set(controller, "m_MapLevels", areas);
+            Kit.Obj("Home", null, -8, 4.5f).AddComponent<GoToSceneButton>().target = FenveFen.Scenes.StartScene;
+            Kit.Set(Kit.Clickable("Back", null, 0, 0, 0.8f).AddComponent<ButtonScript>(), "m_TargetScene", FenveFen.Scenes.StartScene);
         }
     }
 }
