@@ -11,7 +11,8 @@ namespace Player.Scenes
     /// The map: four areas (Area0-Area3), each a skeleton with a polygon collider and one hidden
     /// location (Location0-Location3) holding the level buttons (Level1-Level15) of its stages. The
     /// settings panel (Settings): MusicToggle, SoundsToggle, VibroToggle, one language toggle per
-    /// language (English, Russian) under a group, LangButton; SettingsButton shows or hides it.
+    /// language (English, Russian) under a group, LangButton; SettingsButton shows or hides it. Two
+    /// buttons back to the start: Home (a UI button) and Back (a sprite between the areas).
     /// </summary>
     public static class Map
     {
@@ -51,6 +52,8 @@ namespace Player.Scenes
             Button button = Kit.Obj("SettingsButton").AddComponent<Button>();
             button.gameObject.AddComponent<ButtonClickSound>();
             button.onClick.AddListener(() => settings.SetActive(!settings.activeSelf));
+            Kit.Obj("Home", null, -8, 4.5f).AddComponent<GoToSceneButton>().target = FenveFen.Scenes.StartScene;
+            Kit.Set(Kit.Clickable("Back", null, 0, 0, 0.8f).AddComponent<ButtonScript>(), "m_TargetScene", FenveFen.Scenes.StartScene);
         }
     }
 }
