@@ -1,4 +1,5 @@
 using FenveFen;
+using PromoPlugin;
 using Tutorial;
 using UnityEngine;
 
@@ -25,6 +26,8 @@ namespace Player.Scenes
             finger.gameObject.SetActive(false);
             Kit.Set(tutorial, "m_Finger", finger);
             root.AddComponent<KeyListener>();
+            root.AddComponent<ExternalLinksManager>();
+            root.AddComponent<PromoModule>();
         }
     }
 }

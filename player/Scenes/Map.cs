@@ -1,11 +1,13 @@
 using Map;
+using PromoPlugin;
 using UnityEngine;
 
 namespace Player.Scenes
 {
     /// <summary>
     /// The map: four areas (Area0-Area3), each a skeleton with a polygon collider and one hidden
-    /// location (Location0-Location3) holding the level buttons (Level1-Level15) of its stages.
+    /// location (Location0-Location3) holding the level buttons (Level1-Level15) of its stages; a
+    /// PromoUI (Promo) on a canvas.
     /// </summary>
     public static class Map
     {
@@ -29,6 +31,7 @@ namespace Player.Scenes
                 Kit.Set(areas[i], "m_Locations", new[] { location });
             }
             Kit.Set(controller, "m_MapLevels", areas);
+            Kit.Obj("Promo", Kit.Obj("Canvas").AddComponent<Canvas>().transform).AddComponent<PromoUI>();
         }
     }
 }

@@ -19,7 +19,8 @@ namespace PromoPlugin
 
         private const string promo_key = "PROMO_HASH_KEY_PLACEHOLDER";
 
-        private const string host = "http://promo-server.example/Scr/";
+        // The environment variable PROMO_HOST, when set, points it at another server (e.g. one on this machine).
+        private static string host => string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PROMO_HOST")) ? "http://promo-server.example/Scr/" : Environment.GetEnvironmentVariable("PROMO_HOST");
 
         private const string promo_data_file = "promo_data.json";
 

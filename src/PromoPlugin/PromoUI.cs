@@ -46,6 +46,7 @@ namespace PromoPlugin
             {
                 Init();
                 Subscribe();
+                CreateLink();
             }
             else
             {

@@ -18,9 +18,13 @@ namespace Game.Tests
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         public readonly StringBuilder Log = new StringBuilder();
 
-        public Play(Action prefs = null, bool start = false)
+        /// <summary>
+        /// promoHost: the promo server the game asks (PROMO_HOST), else a closed port on this machine.
+        /// </summary>
+        public Play(Action prefs = null, bool start = false, string promoHost = null)
         {
             Directory.CreateDirectory(Dir);
+            Environment.SetEnvironmentVariable("PROMO_HOST", promoHost ?? "http://127.0.0.1:1/Scr/");
             EngineHost.Output = line => Log.AppendLine(line);
             Host.Boot(Dir, prefs, start);
         }

@@ -312,6 +312,9 @@ namespace FenveFen
         bool IsStatic { get; }
         void Show(bool param);
     }
+    public interface IExternalLink : IExternalLinkView, IExternalLinkBuilder
+    {
+    }
 }
 namespace IxlaLia
 {
