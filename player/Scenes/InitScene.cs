@@ -28,6 +28,7 @@ namespace Player.Scenes
             root.AddComponent<KeyListener>();
             root.AddComponent<ExternalLinksManager>();
             root.AddComponent<PromoModule>();
+            root.AddComponent<GoogleAnalytics>();
         }
     }
 }

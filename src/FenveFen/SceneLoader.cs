@@ -6,7 +6,8 @@ using UnityEngine.SceneManagement;
 namespace FenveFen
 {
     /// <summary>
-    /// Kept across scenes; switches to the scene named after a Scenes value behind a fade.
+    /// Kept across scenes; switches to the scene named after a Scenes value behind a fade and logs
+    /// its screen to the analytics.
     /// </summary>
     public class SceneLoader : MonoBehaviour
     {
@@ -29,7 +30,11 @@ namespace FenveFen
         {
             if (m_IsSwitching)
                 return;
-            StartCoroutine(Transition(duration < 0 ? m_DefaultDuration : duration, () => SceneManager.LoadScene(target.ToString(), mode)));
+            StartCoroutine(Transition(duration < 0 ? m_DefaultDuration : duration, () =>
+            {
+                SceneManager.LoadScene(target.ToString(), mode);
+                AnalyticsManager.LogEvent(AnalyticsEvents.LogScreen, target.ToString());
+            }));
         }
 
         /// <summary>
