@@ -1,6 +1,7 @@
 using FenveFen;
 using FenveFen.PurchaseDialogue;
 using RateMePlugin;
+using PromoPlugin;
 using Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,6 +30,8 @@ namespace Player.Scenes
             Kit.Set(tutorial, "m_Finger", finger);
             root.AddComponent<KeyListener>();
             root.AddComponent<ExternalLinksManager>();
+            root.AddComponent<PromoModule>();
+            root.AddComponent<GoogleAnalytics>();
             Dialogue<PurchaseMeService>(root, "PurchaseDialogue");
             RateMeModule rateMe = Dialogue<RateMeModule>(root, "RateMeDialogue");
             Kit.Set(rateMe, "m_Message", Kit.Obj("Message", rateMe.pannel));

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using FenveFen;
 using Map;
+using PromoPlugin;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +13,8 @@ namespace Player.Scenes
     /// location (Location0-Location3) holding the level buttons (Level1-Level15) of its stages. The
     /// settings panel (Settings): MusicToggle, SoundsToggle, VibroToggle, one language toggle per
     /// language (English, Russian) under a group, LangButton; SettingsButton shows or hides it. Two
-    /// buttons back to the start: Home (a UI button) and Back (a sprite between the areas).
+    /// buttons back to the start: Home (a UI button) and Back (a sprite between the areas); a PromoUI
+    /// (Promo) on a canvas.
     /// </summary>
     public static class Map
     {
@@ -54,6 +56,7 @@ namespace Player.Scenes
             button.onClick.AddListener(() => settings.SetActive(!settings.activeSelf));
             Kit.Obj("Home", null, -8, 4.5f).AddComponent<GoToSceneButton>().target = FenveFen.Scenes.StartScene;
             Kit.Set(Kit.Clickable("Back", null, 0, 0, 0.8f).AddComponent<ButtonScript>(), "m_TargetScene", FenveFen.Scenes.StartScene);
+            Kit.Obj("Promo", Kit.Obj("Canvas").AddComponent<Canvas>().transform).AddComponent<PromoUI>();
         }
     }
 }

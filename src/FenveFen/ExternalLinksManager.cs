@@ -4,8 +4,9 @@ using UnityEngine;
 namespace FenveFen
 {
     /// <summary>
-    /// Kept across scenes; keeps the links that lead out of the game while they are on screen, so
-    /// they can be hidden and shown together.
+    /// Kept across scenes; keeps the links leading out of the game that are now on screen. While a
+    /// pop-up link is open every other link is hidden; when the last pop-up goes, the static ones
+    /// show again.
     /// </summary>
     public class ExternalLinksManager : MonoBehaviour
     {
@@ -21,26 +22,24 @@ namespace FenveFen
 
         public void AddLink(IExternalLink link)
         {
-            if (!m_Links.Contains(link))
-                m_Links.Add(link);
+            if (m_Links.Contains(link))
+                return;
+            m_Links.Add(link);
+            if (link.IsStatic)
+                link.Show(!m_Links.Exists(l => !l.IsStatic));
+            else
+                // Hiding a pop-up deletes its link, so the list is copied first.
+                foreach (IExternalLink other in m_Links.ToArray())
+                    if (other != link)
+                        other.Show(false);
         }
 
         public void DeleteLink(IExternalLink link)
         {
-            m_Links.Remove(link);
-        }
-
-        /// <summary>
-        /// Hides every link, or shows the static ones again: a pop-up that was hidden stays closed.
-        /// </summary>
-        public void Show(bool param)
-        {
-            // A link may delete itself while it hides, so the list is walked over a copy.
-            foreach (IExternalLink link in m_Links.ToArray())
-            {
-                if (!param || link.IsStatic)
-                    link.Show(param);
-            }
+            if (!m_Links.Remove(link) || link.IsStatic || m_Links.Exists(l => !l.IsStatic))
+                return;
+            foreach (IExternalLink other in m_Links.ToArray())
+                other.Show(true);
         }
     }
 }

@@ -6,7 +6,8 @@ using UnityEngine.SceneManagement;
 namespace FenveFen
 {
     /// <summary>
-    /// Kept across scenes; switches to the scene named after a Scenes value behind a fade.
+    /// Kept across scenes; switches to the scene named after a Scenes value behind a fade and logs
+    /// its screen to the analytics.
     /// </summary>
     public class SceneLoader : MonoBehaviour
     {
@@ -29,7 +30,11 @@ namespace FenveFen
         {
             if (m_IsSwitching)
                 return;
-            System.Action go = () => StartCoroutine(Transition(duration < 0 ? m_DefaultDuration : duration, () => SceneManager.LoadScene(target.ToString(), mode)));
+            System.Action go = () => StartCoroutine(Transition(duration < 0 ? m_DefaultDuration : duration, () =>
+            {
+                SceneManager.LoadScene(target.ToString(), mode);
+                AnalyticsManager.LogEvent(AnalyticsEvents.LogScreen, target.ToString());
+            }));
             if (System.Enum.TryParse(SceneManager.GetActiveScene().name, out Scenes current) && OffersManager.ShowOffers(current, target))
             {
                 // An offer's dialogue is on screen: the switch goes on once it closes and unlocks the canvas.
