@@ -32,21 +32,6 @@ namespace DG.Tweening
             return Add(new ValueTweener<float>(getter, setter, endValue, duration, ValueMaths.Float));
         }
 
-        public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-        {
-            return Add(new ValueTweener<Vector2>(getter, setter, endValue, duration, ValueMaths.Vector2));
-        }
-
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Add(new ValueTweener<Vector3>(getter, setter, endValue, duration, ValueMaths.Vector3));
-        }
-
-        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-        {
-            return Add(new ValueTweener<Color>(getter, setter, endValue, duration, ValueMaths.Color));
-        }
-
         /// <summary>Kills the tweens whose id or target is the given object; returns how many.</summary>
         public static int Kill(object targetOrId, bool complete = false)
         {
@@ -68,27 +53,6 @@ namespace DG.Tweening
             if (id == null) return null;
             var list = tweens.FindAll(t => t.active && Equals(id, t.id) && (!playingOnly || t.playing));
             return list.Count > 0 ? list : null;
-        }
-
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-        {
-            foreach (var t in Matching(targetOrId))
-                if (!t.complete && (!alsoCheckIfIsPlaying || t.playing)) return true;
-            return false;
-        }
-
-        public static int PauseAll()
-        {
-            var all = tweens.ToArray();
-            foreach (var t in all) t.Pause();
-            return all.Length;
-        }
-
-        public static int PlayAll()
-        {
-            var all = tweens.ToArray();
-            foreach (var t in all) t.Play();
-            return all.Length;
         }
 
         static List<Tween> Matching(object targetOrId)

@@ -99,8 +99,6 @@ namespace DG.Tweening
             t.target = target;
             if (mode == RotateMode.Fast)
                 t.fixEnd = (s, e) => new Vector3(s.x + Delta(s.x, e.x), s.y + Delta(s.y, e.y), s.z + Delta(s.z, e.z));
-            else if (mode != RotateMode.FastBeyond360)
-                t.isRelative = true;
             return DOTween.Add(t);
         }
 

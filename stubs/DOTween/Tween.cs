@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T pNewValue);
 
     /// <summary>
-    /// A timed animation. Its time runs after the delay from 0 to Duration() (all loops); each loop
+    /// A timed animation. Its time runs from 0 to its full duration (all loops); each loop
     /// maps its time fraction through the ease onto what the tween animates.
     /// </summary>
     public abstract class Tween
@@ -19,16 +19,14 @@ namespace DG.Tweening
         public object id;
         public object target;
 
-        internal float delay, duration;
+        internal float duration;
         internal int loops = 1;
-        internal LoopType loopType;
         internal Ease ease;
-        internal bool isIndependentUpdate, autoKill = true, isRelative, isSpeedBased;
-        internal TweenCallback onStart, onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
+        internal bool isIndependentUpdate;
+        internal TweenCallback onStart, onUpdate, onStepComplete, onComplete;
 
         internal bool active = true, playing = true, complete;
-        internal Sequence parent;
-        internal float delayElapsed, position;
+        internal float position;
         internal int completedLoops;
         internal bool startupDone;
         bool started;
@@ -42,9 +40,6 @@ namespace DG.Tweening
 
         internal float FullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
 
-        /// <summary>Delay plus all loops: the time this tween takes inside a Sequence.</summary>
-        internal float Span { get { return delay + (loops < 0 ? duration : FullDuration); } }
-
         internal bool TargetDestroyed
         {
             get { var o = target as UnityEngine.Object; return !ReferenceEquals(o, null) && o == null; }
@@ -56,12 +51,8 @@ namespace DG.Tweening
         /// <summary>Shows the state at a fraction (0..1) of the given loop.</summary>
         internal abstract void Apply(int loop, float fraction);
 
-        /// <summary>Puts what the tween animates back to its state at time 0, without callbacks.</summary>
-        internal virtual void ApplyRewind() { Apply(0, 0f); }
-
         internal float Eased(int loop, float fraction)
         {
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) fraction = 1f - fraction;
             return Easing.Evaluate(ease, fraction);
         }
 
@@ -73,16 +64,9 @@ namespace DG.Tweening
             if (duration <= 0f && loops < 0) loops = 1;
         }
 
-        /// <summary>Advances by dt seconds of this tween's time: first the delay, then the loops.</summary>
+        /// <summary>Advances by dt seconds of this tween's time.</summary>
         internal void Advance(float dt)
         {
-            if (delayElapsed < delay)
-            {
-                delayElapsed += dt;
-                if (delayElapsed < delay - Epsilon) return;
-                dt = delayElapsed - delay;
-                delayElapsed = delay;
-            }
             GotoTime(position + dt, true);
         }
 
@@ -129,7 +113,7 @@ namespace DG.Tweening
                 complete = true;
                 playing = false;
                 if (callbacks) Fire(onComplete);
-                if (autoKill && parent == null) KillNow(false);
+                KillNow(false);
             }
         }
 
@@ -140,35 +124,19 @@ namespace DG.Tweening
             return (int)((to + Epsilon) / duration);
         }
 
-        /// <summary>Back to time 0 (and the delay unless told otherwise) without callbacks.</summary>
-        internal void RewindState(bool includeDelay)
-        {
-            if (startupDone) ApplyRewind();
-            position = 0f;
-            completedLoops = 0;
-            complete = false;
-            started = false;
-            if (includeDelay) delayElapsed = 0f;
-        }
-
         internal void KillNow(bool completeFirst)
         {
-            if (!active || parent != null) return;
+            if (!active) return;
             if (completeFirst) CompleteNow();
             if (!active) return;
             active = false;
             playing = false;
             DOTween.Remove(this);
-            Fire(onKill);
-            OnKilled();
         }
-
-        internal virtual void OnKilled() { }
 
         internal void CompleteNow()
         {
-            if (!active || complete || parent != null || loops < 0) return;
-            delayElapsed = delay;
+            if (!active || complete || loops < 0) return;
             GotoTime(FullDuration, true);
         }
 
@@ -183,40 +151,28 @@ namespace DG.Tweening
     /// <summary>A tween that animates one value from a start to an end.</summary>
     public abstract class Tweener : Tween
     {
-        internal bool isFrom, fromRelative;
-
         internal Tweener() : base(Ease.OutQuad) { }
-
-        /// <summary>Reads the current value now and shows the from-value at once.</summary>
-        internal abstract void SetupFrom();
     }
 
-    /// <summary>Value arithmetic for one animated type: unclamped lerp, sum and distance.</summary>
+    /// <summary>Value arithmetic for one animated type: unclamped lerp.</summary>
     internal sealed class ValueMath<T>
     {
         public Func<T, T, float, T> Lerp;
-        public Func<T, T, T> Add;
-        public Func<T, T, float> Distance;
     }
 
     internal static class ValueMaths
     {
         public static readonly ValueMath<float> Float = new ValueMath<float>
         {
-            Lerp = (a, b, t) => a + (b - a) * t, Add = (a, b) => a + b, Distance = (a, b) => Math.Abs(b - a)
-        };
-        public static readonly ValueMath<Vector2> Vector2 = new ValueMath<Vector2>
-        {
-            Lerp = (a, b, t) => a + (b - a) * t, Add = (a, b) => a + b, Distance = (a, b) => (b - a).magnitude
+            Lerp = (a, b, t) => a + (b - a) * t
         };
         public static readonly ValueMath<Vector3> Vector3 = new ValueMath<Vector3>
         {
-            Lerp = (a, b, t) => a + (b - a) * t, Add = (a, b) => a + b, Distance = (a, b) => (b - a).magnitude
+            Lerp = (a, b, t) => a + (b - a) * t
         };
         public static readonly ValueMath<Color> Color = new ValueMath<Color>
         {
-            Lerp = (a, b, t) => a + (b - a) * t, Add = (a, b) => a + b,
-            Distance = (a, b) => Math.Abs(b.r - a.r) + Math.Abs(b.g - a.g) + Math.Abs(b.b - a.b) + Math.Abs(b.a - a.a)
+            Lerp = (a, b, t) => a + (b - a) * t
         };
     }
 
@@ -241,28 +197,13 @@ namespace DG.Tweening
 
         internal override void Startup()
         {
-            if (isFrom) return;
             start = getter();
-            if (isRelative) end = math.Add(start, end);
-            else if (fixEnd != null) end = fixEnd(start, end);
-            if (isSpeedBased) duration = duration > 0f ? math.Distance(start, end) / duration : 0f;
-        }
-
-        internal override void SetupFrom()
-        {
-            T current = getter();
-            T from = fromRelative ? math.Add(current, end) : end;
-            start = from;
-            end = current;
-            if (isSpeedBased) duration = duration > 0f ? math.Distance(start, end) / duration : 0f;
-            EnsureStartup();
-            setter(start);
+            if (fixEnd != null) end = fixEnd(start, end);
         }
 
         internal override void Apply(int loop, float fraction)
         {
             float e = Eased(loop, fraction);
-            if (loopType == LoopType.Incremental) e += loop;
             setter(math.Lerp(start, end, e));
         }
     }
@@ -293,7 +234,7 @@ namespace DG.Tweening
             Vector3 from = getter();
             var nodes = new Vector3[waypoints.Length + 1];
             nodes[0] = from;
-            for (int i = 0; i < waypoints.Length; i++) nodes[i + 1] = isRelative ? from + waypoints[i] : waypoints[i];
+            for (int i = 0; i < waypoints.Length; i++) nodes[i + 1] = waypoints[i];
             var list = new System.Collections.Generic.List<Vector3> { nodes[0] };
             for (int i = 0; i < nodes.Length - 1; i++)
             {
@@ -304,10 +245,7 @@ namespace DG.Tweening
             points = list.ToArray();
             lengths = new float[points.Length];
             for (int i = 1; i < points.Length; i++) lengths[i] = lengths[i - 1] + (points[i] - points[i - 1]).magnitude;
-            if (isSpeedBased) duration = duration > 0f ? lengths[lengths.Length - 1] / duration : 0f;
         }
-
-        internal override void SetupFrom() { EnsureStartup(); }
 
         static Vector3 CatmullRom(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
         {
@@ -328,7 +266,6 @@ namespace DG.Tweening
                 float seg = lengths[i] - lengths[i - 1];
                 p = seg > 0f ? points[i - 1] + (points[i] - points[i - 1]) * ((at - lengths[i - 1]) / seg) : points[i];
             }
-            if (loopType == LoopType.Incremental) p += (points[points.Length - 1] - points[0]) * loop;
             setter(p);
         }
     }

@@ -9,7 +9,6 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message;
     }
 
     public class CustomNativeEventArgs : EventArgs

@@ -31,7 +31,6 @@ namespace Spine
             this.data = data;
         }
 
-        public AnimationStateData Data { get { return data; } }
         public float TimeScale { get; set; } = 1;
 
         public TrackEntry GetCurrent(int trackIndex)
@@ -49,7 +48,7 @@ namespace Spine
         {
             if (animation == null) throw new ArgumentNullException("animation", "animation cannot be null.");
             TrackEntry current = GetCurrent(trackIndex);
-            TrackEntry entry = NewEntry(trackIndex, animation, loop, current);
+            TrackEntry entry = NewEntry(animation, loop);
             if (current != null) queue.Add((End_, current, null));
             SetTrack(trackIndex, entry);
             Drain();
@@ -70,7 +69,7 @@ namespace Spine
             if (animation == null) throw new ArgumentNullException("animation", "animation cannot be null.");
             TrackEntry last = GetCurrent(trackIndex);
             while (last != null && last.Next != null) last = last.Next;
-            TrackEntry entry = NewEntry(trackIndex, animation, loop, last);
+            TrackEntry entry = NewEntry(animation, loop);
             if (last == null)
             {
                 entry.Delay = delay > 0 ? delay : 0;
@@ -89,16 +88,9 @@ namespace Spine
         /// <summary>Ends and clears the track at once; the returned empty entry is not kept on the track.</summary>
         public TrackEntry SetEmptyAnimation(int trackIndex, float mixDuration)
         {
-            TrackEntry current = GetCurrent(trackIndex);
-            TrackEntry entry = NewEntry(trackIndex, EmptyAnimation, false, current);
-            entry.MixDuration = mixDuration;
+            TrackEntry entry = NewEntry(EmptyAnimation, false);
             ClearTrack(trackIndex);
             return entry;
-        }
-
-        public void SetEmptyAnimations(float mixDuration)
-        {
-            for (int i = 0; i < tracks.Count; i++) SetEmptyAnimation(i, mixDuration);
         }
 
         public void ClearTrack(int trackIndex)
@@ -108,11 +100,6 @@ namespace Spine
             tracks[trackIndex] = null;
             queue.Add((End_, current, null));
             Drain();
-        }
-
-        public void ClearTracks()
-        {
-            for (int i = 0; i < tracks.Count; i++) ClearTrack(i);
         }
 
         public void Update(float delta)
@@ -153,11 +140,9 @@ namespace Spine
 
         private const int Complete_ = 0, End_ = 1, Event_ = 2;
 
-        private TrackEntry NewEntry(int trackIndex, Animation animation, bool loop, TrackEntry previous)
+        private TrackEntry NewEntry(Animation animation, bool loop)
         {
-            TrackEntry entry = new TrackEntry(trackIndex, animation, loop);
-            if (previous != null) entry.MixDuration = data.GetMix(previous.animation, animation);
-            return entry;
+            return new TrackEntry(animation, loop);
         }
 
         private void SetTrack(int trackIndex, TrackEntry entry)
@@ -250,7 +235,6 @@ namespace Spine
     public class AnimationStateData
     {
         public SkeletonData skeletonData;
-        private readonly Dictionary<(string, string), float> mixes = new Dictionary<(string, string), float>();
 
         public AnimationStateData(SkeletonData skeletonData)
         {
@@ -258,18 +242,6 @@ namespace Spine
             this.skeletonData = skeletonData;
         }
 
-        public SkeletonData SkeletonData { get { return skeletonData; } }
-        public float DefaultMix { get; set; }
-
-        public void SetMix(string fromName, string toName, float duration)
-        {
-            mixes[(fromName, toName)] = duration;
-        }
-
-        public float GetMix(Animation from, Animation to)
-        {
-            return mixes.TryGetValue((from.name, to.name), out float duration) ? duration : DefaultMix;
-        }
     }
 
     public class TrackEntry
@@ -278,9 +250,8 @@ namespace Spine
         internal float trackTime;
         internal bool fresh = true, completed;
 
-        public TrackEntry(int trackIndex, Animation animation, bool loop)
+        public TrackEntry(Animation animation, bool loop)
         {
-            TrackIndex = trackIndex;
             this.animation = animation;
             Loop = loop;
             AnimationEnd = animation.duration;
@@ -290,12 +261,10 @@ namespace Spine
         public event AnimationState.TrackEntryEventDelegate Event;
 
         public Animation Animation { get { return animation; } }
-        public int TrackIndex { get; }
         public bool Loop { get; set; }
         /// <summary>Seconds before this entry plays (for a queued one: on the previous entry's track time).</summary>
         public float Delay { get; set; }
         public float TimeScale { get; set; } = 1;
-        public float MixDuration { get; set; }
         public float AnimationStart { get; set; }
         public float AnimationEnd { get; set; }
         public TrackEntry Next { get; internal set; }
@@ -306,9 +275,6 @@ namespace Spine
             get { return trackTime; }
             set { trackTime = value; fresh = true; completed = false; }
         }
-
-        /// <summary>True once the track time reached the animation's end (the first loop's end when looping).</summary>
-        public bool IsComplete { get { return trackTime >= AnimationEnd - AnimationStart; } }
 
         internal void OnComplete() { Complete?.Invoke(this); }
         internal void OnEnd() { End?.Invoke(this); }

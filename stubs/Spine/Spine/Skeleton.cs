@@ -10,20 +10,17 @@ namespace Spine
         public ExposedList<Slot> slots = new ExposedList<Slot>();
         public Skin skin;
         public bool flipX;
-        public float R = 1, G = 1, B = 1, A = 1;
-        public float ScaleX = 1, ScaleY = 1;
 
         public Skeleton(SkeletonData data)
         {
             if (data == null) throw new ArgumentNullException("data", "data cannot be null.");
             this.data = data;
-            foreach (SlotData sd in data.slots) slots.Add(new Slot(sd, this));
+            foreach (SlotData sd in data.slots) slots.Add(new Slot(sd));
         }
 
         public SkeletonData Data { get { return data; } }
         public ExposedList<Slot> Slots { get { return slots; } }
         public Skin Skin { get { return skin; } set { skin = value; } }
-        public bool FlipX { get { return flipX; } set { flipX = value; } }
 
         /// <summary>Throws ArgumentException for a skin the data does not declare.</summary>
         public void SetSkin(string skinName)
@@ -32,8 +29,6 @@ namespace Spine
             if (found == null) throw new ArgumentException("Skin not found: " + skinName, "skinName");
             skin = found;
         }
-
-        public void SetSkin(Skin newSkin) { skin = newSkin; }
 
         public Slot FindSlot(string slotName)
         {
@@ -48,38 +43,25 @@ namespace Spine
             if (slot == null) throw new Exception("Slot not found: " + slotName);
             slot.Attachment = attachmentName == null ? null : new Attachment(attachmentName);
         }
-
-        public void SetToSetupPose() { SetSlotsToSetupPose(); }
-
-        public void SetSlotsToSetupPose()
-        {
-            foreach (Slot s in slots) s.SetToSetupPose();
-        }
     }
 
     public class Slot
     {
         public SlotData data;
         public float R = 1, G = 1, B = 1, A = 1;
-        private readonly Skeleton skeleton;
 
-        public Slot(SlotData data, Skeleton skeleton)
+        public Slot(SlotData data)
         {
             this.data = data;
-            this.skeleton = skeleton;
             SetToSetupPose();
         }
 
-        public SlotData Data { get { return data; } }
-        public Skeleton Skeleton { get { return skeleton; } }
         public Attachment Attachment { get; set; }
 
         public void SetColor(UnityEngine.Color color)
         {
             R = color.r; G = color.g; B = color.b; A = color.a;
         }
-
-        public UnityEngine.Color GetColor() { return new UnityEngine.Color(R, G, B, A); }
 
         public void SetToSetupPose()
         {

@@ -9,7 +9,6 @@ namespace Spine
     public class ExposedList<T> : IEnumerable<T>
     {
         public T[] Items = new T[0];
-        public int Count { get { return Items.Length; } }
 
         public void Add(T item)
         {
@@ -41,11 +40,6 @@ namespace Spine
         }
 
         public string Name { get { return name; } set { name = value; } }
-        public ExposedList<Animation> Animations { get { return animations; } }
-        public ExposedList<Skin> Skins { get { return skins; } }
-        public ExposedList<SlotData> Slots { get { return slots; } }
-        public ExposedList<EventData> Events { get { return events; } }
-        public Skin DefaultSkin { get { return defaultSkin; } }
 
         /// <summary>A name not listed is added as a 1 s animation without events.</summary>
         public Animation FindAnimation(string animationName)
@@ -90,7 +84,6 @@ namespace Spine
 
         public string Name { get { return name; } }
         public float Duration { get { return duration; } set { duration = value; } }
-        public ExposedList<Timeline> Timelines { get { return timelines; } }
 
         /// <summary>The events of the animation's event timeline, in time order (empty when none).</summary>
         internal Event[] EventList()
@@ -130,9 +123,6 @@ namespace Spine
         public EventData(string name) { this.name = name; }
 
         public string Name { get { return name; } }
-        public int Int;
-        public float Float;
-        public string String;
         public override string ToString() { return name; }
     }
 
@@ -145,16 +135,9 @@ namespace Spine
         {
             this.time = time;
             this.data = data;
-            Int = data.Int;
-            Float = data.Float;
-            String = data.String;
         }
 
         public EventData Data { get { return data; } }
-        public float Time { get { return time; } }
-        public int Int;
-        public float Float;
-        public string String;
         public override string ToString() { return data.name; }
     }
 
@@ -178,9 +161,6 @@ namespace Spine
             this.name = name;
             this.attachmentName = attachmentName;
         }
-
-        public string Name { get { return name; } }
-        public string AttachmentName { get { return attachmentName; } set { attachmentName = value; } }
     }
 
     /// <summary>Named by the game's TextureLoader interface; nothing is loaded here.</summary>

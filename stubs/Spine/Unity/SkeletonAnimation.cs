@@ -13,35 +13,13 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         /// <summary>Skin set when the skeleton is built (none when empty).</summary>
         public string initialSkinName;
-        public bool loop;
         public float timeScale = 1;
-        [SerializeField] private string _animationName;
 
         [System.NonSerialized] public AnimationState state;
         [System.NonSerialized] public Skeleton skeleton;
 
-        public AnimationState AnimationState { get { return state; } }
         public Skeleton Skeleton { get { return skeleton; } }
-        public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
         public bool valid { get { return state != null && skeleton != null; } }
-
-        /// <summary>The animation on track 0. Set before the skeleton is built, it is played when it is.</summary>
-        public string AnimationName
-        {
-            get
-            {
-                if (state == null) return _animationName;
-                TrackEntry entry = state.GetCurrent(0);
-                return entry == null ? null : entry.animation.name;
-            }
-            set
-            {
-                _animationName = value;
-                if (state == null) return;
-                if (string.IsNullOrEmpty(value)) state.ClearTrack(0);
-                else state.SetAnimation(0, value, loop);
-            }
-        }
 
         /// <summary>Builds skeleton and state from the data asset; does nothing when already built unless overwrite.</summary>
         public void Initialize(bool overwrite)
@@ -58,7 +36,6 @@ namespace Spine.Unity
             skeleton = new Skeleton(data);
             if (!string.IsNullOrEmpty(initialSkinName)) skeleton.SetSkin(initialSkinName);
             state = new AnimationState(new AnimationStateData(data));
-            if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
         }
 
         private void Awake()

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        static readonly List<string> sceneOrder = new List<string>();
         static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
         static readonly List<KeyValuePair<string, SceneManagement.LoadSceneMode>> pendingLoads = new List<KeyValuePair<string, SceneManagement.LoadSceneMode>>();
         static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
@@ -21,15 +19,14 @@ namespace UnityEngine
         internal static int suspend;          // > 0 while a scene builder runs or a clone is assembled
         internal static bool inFrame, inEndOfFrame;
         internal static string activeScene = "";
-        internal static int activeSceneIndex = -1;
 
         internal static void Clear()
         {
             foreach (GameObject g in objects) g.destroyed = true;
             foreach (Component c in components) c.destroyed = true;
-            objects.Clear(); components.Clear(); coroutines.Clear(); builders.Clear(); sceneOrder.Clear();
+            objects.Clear(); components.Clear(); coroutines.Clear(); builders.Clear();
             pendingDestroy.Clear(); pendingLoads.Clear();
-            suspend = 0; inFrame = inEndOfFrame = loading = false; activeScene = ""; activeSceneIndex = -1; creatingOwner = null;
+            suspend = 0; inFrame = inEndOfFrame = loading = false; activeScene = ""; creatingOwner = null;
         }
 
         // ---- objects and components ----
@@ -68,13 +65,6 @@ namespace UnityEngine
                 foreach (GameObject g in objects.ToArray()) if (g.Alive && g.activeInHierarchy) yield return g;
             foreach (Component c in components.ToArray())
                 if (type.IsInstanceOfType(c) && c.Alive && c.go.activeInHierarchy) yield return c;
-        }
-
-        internal static List<Transform> Roots()
-        {
-            List<Transform> l = new List<Transform>();
-            foreach (GameObject g in objects) if (g.Alive && g.transform.parentT == null) l.Add(g.transform);
-            return l;
         }
 
         // ---- messages ----
@@ -306,8 +296,7 @@ namespace UnityEngine
             }
             if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return v;
             if (!UserSerializable(t)) return v;
-            object copy = t.IsValueType ? v : (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t));
+            object copy = t.IsValueType ? v : JsonUtility.New(t);
             for (Type bt = t; bt != null && bt != typeof(object) && bt != typeof(ValueType); bt = bt.BaseType) CopyDeclared(bt, v, copy, map, depth);
             return copy;
         }
@@ -325,11 +314,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines) if (co.owner == owner && co.routine == routine) co.done = true;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
@@ -415,7 +399,6 @@ namespace UnityEngine
         // ---- scenes ----
         internal static void RegisterScene(string name, Action build)
         {
-            if (!builders.ContainsKey(name)) sceneOrder.Add(name);
             builders[name] = build;
         }
 
@@ -433,8 +416,6 @@ namespace UnityEngine
             finally { loading = false; }
         }
 
-        internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
-
         static void LoadNow(string name, SceneManagement.LoadSceneMode mode)
         {
             if (name == null || !builders.TryGetValue(name, out Action build))
@@ -449,7 +430,6 @@ namespace UnityEngine
                 objects.RemoveAll(g => g.destroyed);
                 components.RemoveAll(c => c.destroyed);
                 activeScene = name;
-                activeSceneIndex = sceneOrder.IndexOf(name);
             }
             EngineHost.Print("scene " + name);
             suspend++;
@@ -464,7 +444,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
         internal bool done, waitEof;
@@ -472,7 +451,7 @@ namespace UnityEngine
         internal double waitTime;
         internal Coroutine waitCo;
         internal CustomYieldInstruction waitCustom;
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
         internal void Stop() { done = true; }
     }
 

@@ -29,13 +29,12 @@ namespace UnityEngine
             activeFlag = value;
             Engine.RefreshTree(this);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (Type req in new[] { r.m_Type0, r.m_Type1 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             Component c = Engine.CreateComponent(this, type);
             Engine.Refresh(c);
@@ -47,11 +46,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { List<T> l = new List<T>(); Collect(this, l); return l.ToArray(); }
         static void Collect<T>(GameObject g, List<T> l) { foreach (Component c in g.components) if (c is T t && c.Alive) l.Add(t); }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> l = new List<T>();
@@ -80,7 +74,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { GameObject[] all = FindGameObjectsWithTag(tag); return all.Length > 0 ? all[0] : null; }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> l = new List<GameObject>();

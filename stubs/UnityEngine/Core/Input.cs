@@ -23,8 +23,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouse.up; }
         public static bool GetMouseButton(int button) { return button == 0 && (mouse.held || mouse.down); }
         public static bool GetKeyDown(KeyCode key) { return keys.TryGetValue(key, out Button b) && b.down; }
-        public static bool GetKeyUp(KeyCode key) { return keys.TryGetValue(key, out Button b) && b.up; }
-        public static bool GetKey(KeyCode key) { return keys.TryGetValue(key, out Button b) && (b.held || b.down); }
 
         static void Set(Button b, bool held)
         {

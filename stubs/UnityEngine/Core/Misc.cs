@@ -14,9 +14,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float time { get { return (float)timeD; } }
         public static float deltaTime { get { return dt; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
         public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledD; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -93,16 +91,12 @@ namespace UnityEngine
             return true;
         }
         public static void SetInt(string key, int value) { Prefs[key] = "i:" + value.ToString(CultureInfo.InvariantCulture); }
-        public static void SetFloat(string key, float value) { Prefs[key] = "f:" + value.ToString("R", CultureInfo.InvariantCulture); }
         public static void SetString(string key, string value) { Prefs[key] = "s:" + (value ?? ""); }
         public static int GetInt(string key, int defaultValue = 0)
         { return TryGet(key, 'i', out string v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        { return TryGet(key, 'f', out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
         public static string GetString(string key, string defaultValue = "")
         { return TryGet(key, 's', out string v) ? v : defaultValue; }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); }
         public static void DeleteAll() { Prefs.Clear(); }
     }
 
@@ -110,7 +104,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public static Camera main
         {
@@ -150,19 +143,17 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
         // Carried out at the end of the current frame, or at once when called by the host outside a frame.
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Engine.LoadScene(sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Engine.LoadScene(Engine.SceneName(sceneBuildIndex), mode); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene, buildIndex = Engine.activeSceneIndex }; }
+        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
     }
 }

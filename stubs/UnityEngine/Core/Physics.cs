@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Vector2 offset;
         public virtual Bounds bounds { get { return new Bounds(transform.TransformPoint(offset), Vector3.zero); } }
         public virtual bool OverlapPoint(Vector2 point) { return bounds.ContainsXY(point); }
@@ -13,22 +12,12 @@ namespace UnityEngine
         {
             get { for (Transform t = transform; t != null; t = t.parentT) { Rigidbody2D rb = t.go.GetComponent<Rigidbody2D>(); if (rb != null) return rb; } return null; }
         }
-
-        // Axis-aligned world bounds of a local rectangle/box.
-        internal static Bounds WorldBox(Transform t, Vector3 center, Vector3 size)
-        {
-            Vector3 e = size * 0.5f;
-            Bounds b = new Bounds(t.TransformPoint(center - e), Vector3.zero);
-            for (int i = 1; i < 8; i++)
-                b.Encapsulate(t.TransformPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
-            return b;
-        }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public override Bounds bounds { get { return WorldBox(transform, offset, size); } }
+        public override Bounds bounds { get { return Renderer.WorldBounds(transform, new Bounds(offset, size)); } }
         public override bool OverlapPoint(Vector2 point)
         {
             Vector3 p = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z)) - (Vector3)offset;
@@ -47,10 +36,7 @@ namespace UnityEngine
     public class PolygonCollider2D : Collider2D
     {
         List<Vector2[]> paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
-        public Vector2[] points { get { return paths.Count > 0 ? paths[0] : new Vector2[0]; } set { SetPath(0, value); } }
-        public int pathCount { get { return paths.Count; } set { while (paths.Count > value) paths.RemoveAt(paths.Count - 1); while (paths.Count < value) paths.Add(new Vector2[0]); } }
-        public Vector2[] GetPath(int index) { return paths[index]; }
-        public void SetPath(int index, Vector2[] path) { if (index >= paths.Count) pathCount = index + 1; paths[index] = path ?? new Vector2[0]; }
+        public Vector2[] points { get { return paths.Count > 0 ? paths[0] : new Vector2[0]; } set { paths[0] = value ?? new Vector2[0]; } }
         public override Bounds bounds
         {
             get
@@ -79,7 +65,6 @@ namespace UnityEngine
 
     public class Collider : Behaviour
     {
-        public bool isTrigger;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -87,34 +72,22 @@ namespace UnityEngine
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
-        public override Bounds bounds { get { return Collider2D.WorldBox(transform, center, size); } }
+        public override Bounds bounds { get { return Renderer.WorldBounds(transform, new Bounds(center, size)); } }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
-    // Moves by its velocity each frame (no gravity, no collision response); its colliders raise contact messages.
+    // Does not move (no gravity, no collision response); its colliders raise contact messages.
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
-        public RigidbodyType2D bodyType;
         public float gravityScale = 1f;
-        public bool simulated = true;
-        internal Vector2? moveTo;
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-        public void MovePosition(Vector2 target) { moveTo = target; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
-    // Per-frame pointer hit test (OnMouse* messages) and 2D contact detection (OnCollisionEnter2D / OnTriggerEnter2D).
+    // Per-frame pointer hit test (OnMouse* messages) and 2D contact detection (OnCollisionEnter2D).
     internal static class Hits
     {
         static Component pressed;
@@ -168,19 +141,12 @@ namespace UnityEngine
         {
             List<Collider2D> all = new List<Collider2D>();
             foreach (Component c in Engine.components.ToArray())
-            {
-                if (c is Rigidbody2D rb && rb.Alive && rb.simulated && rb.go.activeInHierarchy)
-                {
-                    if (rb.moveTo.HasValue) { rb.position = rb.moveTo.Value; rb.moveTo = null; }
-                    else if (rb.bodyType != RigidbodyType2D.Static && rb.velocity != Vector2.zero) rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
-                }
-                else if (c is Collider2D col && Usable(col)) all.Add(col);
-            }
+                if (c is Collider2D col && Usable(col)) all.Add(col);
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             foreach (Collider2D a in all)
             {
                 Rigidbody2D ra = a.attachedRigidbody;
-                if (ra == null || !ra.simulated) continue;
+                if (ra == null) continue;
                 Bounds ba = a.bounds;
                 foreach (Collider2D b in all)
                 {
@@ -197,19 +163,17 @@ namespace UnityEngine
 
         static void Enter(Collider2D a, Collider2D b)
         {
-            bool trigger = a.isTrigger || b.isTrigger;
-            Notify(a, b, trigger);
-            Notify(b, a, trigger);
+            Notify(a, b);
+            Notify(b, a);
         }
 
-        static void Notify(Collider2D self, Collider2D other, bool trigger)
+        static void Notify(Collider2D self, Collider2D other)
         {
             if (!self.Alive || !other.Alive) return;
-            object arg = trigger ? (object)other : new Collision2D { collider = other, otherCollider = self };
-            string message = trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D";
-            Engine.SendToObject(self.go, message, arg, true);
+            Collision2D arg = new Collision2D { collider = other };
+            Engine.SendToObject(self.go, "OnCollisionEnter2D", arg, true);
             Rigidbody2D rb = self.attachedRigidbody;
-            if (rb != null && rb.go != self.go) Engine.SendToObject(rb.go, message, arg, true);
+            if (rb != null && rb.go != self.go) Engine.SendToObject(rb.go, "OnCollisionEnter2D", arg, true);
         }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public int samples { get; private set; }
         public int frequency { get; private set; }
-        int channels;
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
         AudioClip() { }
@@ -17,7 +16,7 @@ namespace UnityEngine
         // A clip from a file's bytes: length from a WAV header, otherwise empty.
         internal static AudioClip FromFile(string name, byte[] data)
         {
-            AudioClip clip = new AudioClip { name = name, channels = 1, frequency = 44100 };
+            AudioClip clip = new AudioClip { name = name, frequency = 44100 };
             try { clip.ReadWav(data); }
             catch (Exception) { clip.samples = 0; }
             return clip;
@@ -33,7 +32,6 @@ namespace UnityEngine
                 int size = BitConverter.ToInt32(data, pos + 4);
                 if (id == "fmt ")
                 {
-                    channels = BitConverter.ToInt16(data, pos + 10);
                     frequency = BitConverter.ToInt32(data, pos + 12);
                     blockAlign = BitConverter.ToInt16(data, pos + 20);
                 }
@@ -54,30 +52,21 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
-        [NonSerialized] bool playing, paused;
+        [NonSerialized] bool playing;
         [NonSerialized] double startedAt;
-        [NonSerialized] float pausedAt;
 
         static double Now { get { return Time.unscaledD; } }
 
-        float Position { get { return paused ? pausedAt : (float)((Now - startedAt) * pitch); } }
+        float Position { get { return (float)((Now - startedAt) * pitch); } }
 
         public bool isPlaying
         {
             get
             {
-                if (!playing || paused || clip == null || !isActiveAndEnabled) return false;
+                if (!playing || clip == null || !isActiveAndEnabled) return false;
                 if (!loop && Position >= clip.length) playing = false;
                 return playing;
             }
-        }
-
-        public float time
-        {
-            get { return !playing || clip == null ? 0f : loop && clip.length > 0f ? Position % clip.length : Math.Min(Position, clip.length); }
-            set { if (paused) pausedAt = value; else startedAt = Now - (pitch != 0f ? value / pitch : 0f); }
         }
 
         public void Play()
@@ -85,28 +74,13 @@ namespace UnityEngine
             if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
             if (clip == null) return;
             playing = true;
-            paused = false;
             startedAt = Now;
             EngineHost.Print("sound " + clip.name);
         }
 
-        public void Stop() { playing = paused = false; }
+        public void Stop() { playing = false; }
 
-        public void Pause()
-        {
-            if (!isPlaying) return;
-            pausedAt = Position;
-            paused = true;
-        }
-
-        public void UnPause()
-        {
-            if (!paused) return;
-            paused = false;
-            time = pausedAt;
-        }
-
-        void OnEnable() { if (playOnAwake && clip != null) Play(); }
+        void OnEnable() { if (clip != null) Play(); }
         void OnDisable() { Stop(); }
     }
 }

@@ -16,17 +16,13 @@ namespace UnityEngine.Events
         List<Delegate> Calls { get { return calls ?? (calls = new List<Delegate>()); } }
 
         protected void Add(Delegate call) { if (call != null) Calls.Add(call); }
-        protected void Remove(Delegate call) { Calls.RemoveAll(c => c.Equals(call)); }
         protected Delegate[] Snapshot() { return Calls.ToArray(); }
-
-        public void RemoveAllListeners() { Calls.Clear(); }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (Delegate d in Snapshot()) ((UnityAction)d)(); }
     }
 
@@ -34,7 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (Delegate d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
     }
 }

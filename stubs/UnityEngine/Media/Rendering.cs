@@ -16,7 +16,6 @@ namespace UnityEngine
         public bool enabled { get { return on; } set { on = value; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible { get { return visible; } }
 
         public Material sharedMaterial
         {
@@ -49,7 +48,7 @@ namespace UnityEngine
 
         internal virtual bool Drawn { get { return true; } }
 
-        // The world box of a local box under a transform.
+        // The world box of a local box under a transform (renderers and colliders).
         internal static Bounds WorldBounds(Transform t, Bounds local)
         {
             Vector3 min = local.min, max = local.max;
@@ -87,7 +86,6 @@ namespace UnityEngine
 
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
 
         public SpriteRenderer()
         {
@@ -100,12 +98,7 @@ namespace UnityEngine
             get
             {
                 if (sprite == null) return base.bounds;
-                Bounds local = sprite.bounds;
-                Vector3 c = local.center;
-                if (flipX) c.x = -c.x;
-                if (flipY) c.y = -c.y;
-                local.center = c;
-                return WorldBounds(transform, local);
+                return WorldBounds(transform, sprite.bounds);
             }
         }
 
@@ -145,10 +138,6 @@ namespace UnityEngine
         }
 
         public Texture2D texture { get { return tex; } }
-        public Rect rect { get { return area; } }
-        public Rect textureRect { get { return area; } }
-        public Vector2 pivot { get { return pivotPixels; } }
-        public float pixelsPerUnit { get { return ppu; } }
 
         // Local bounds in world units around the pivot.
         public Bounds bounds
@@ -203,7 +192,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { props[name] = value; }
         public Color GetColor(string name) { return props.TryGetValue(name, out object v) && v is Color c ? c : default(Color); }
         public void SetFloat(string name, float value) { props[name] = value; }
-        public float GetFloat(string name) { return props.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public void SetTexture(string name, Texture value) { props[name] = value; }
         public Texture GetTexture(string name) { return props.TryGetValue(name, out object v) ? v as Texture : null; }
     }
@@ -247,12 +235,6 @@ namespace UnityEngine
             box = new Bounds(verts[0], Vector3.zero);
             foreach (Vector3 v in verts) box.Encapsulate(v);
         }
-
-        public void Clear()
-        {
-            verts = new Vector3[0]; uvs = new Vector2[0]; tris = new int[0];
-            box = default(Bounds);
-        }
     }
 
     public sealed class MeshFilter : Component
@@ -279,14 +261,12 @@ namespace UnityEngine
     {
         public string text = "";
         public int fontSize;
-        public Color color = Color.white;
     }
 
     // Plays from Play until stopped, or until startDelay + duration has passed when not looping (game time).
     public sealed class ParticleSystem : Component
     {
         public bool loop = true;
-        public bool playOnAwake = true;
         public float startDelay;
         public float duration = 5f;
         public float emissionRate = 10f;
@@ -301,11 +281,11 @@ namespace UnityEngine
 
         void Begin() { if (!isPlaying) { playing = true; startedAt = Time.timeD; } }
 
-        void OnEnable() { if (playOnAwake) Begin(); }
+        void OnEnable() { Begin(); }
         void OnDisable() { playing = false; }
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     public sealed class Animator : Behaviour
     {

@@ -6,16 +6,11 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, RGBAFloat = 20 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 
     public class Texture : Object
     {
         public virtual int width { get { return 0; } }
         public virtual int height { get { return 0; } }
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
     }
 
     // Pixels run row by row from the bottom-left corner, as in Unity.
@@ -27,16 +22,12 @@ namespace UnityEngine
         int w, h;
         Color[] px;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public Texture2D(int width, int height)
         {
             if (width < 0 || height < 0) throw new ArgumentException("Texture2D: invalid size " + width + "x" + height);
-            format = textureFormat;
             Fill(width, height, Unset);
         }
 
-        public TextureFormat format { get; private set; }
         public override int width { get { return w; } }
         public override int height { get { return h; } }
 
@@ -47,11 +38,10 @@ namespace UnityEngine
             for (int i = 0; i < px.Length; i++) px[i] = c;
         }
 
-        // Outside coordinates repeat or clamp by wrapMode.
+        // Outside coordinates repeat.
         int Index(int x, int y)
         {
-            if (wrapMode == TextureWrapMode.Clamp) { x = Math.Clamp(x, 0, w - 1); y = Math.Clamp(y, 0, h - 1); }
-            else { x = ((x % w) + w) % w; y = ((y % h) + h) % h; }
+            x = ((x % w) + w) % w; y = ((y % h) + h) % h;
             return y * w + x;
         }
 
@@ -59,13 +49,6 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) { if (px.Length > 0) px[Index(x, y)] = color; }
 
         public Color[] GetPixels() { return (Color[])px.Clone(); }
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            CheckBlock(x, y, blockWidth, blockHeight);
-            Color[] block = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++) Array.Copy(px, (y + j) * w + x, block, j * blockWidth, blockWidth);
-            return block;
-        }
 
         public void SetPixels(Color[] colors) { SetPixels(0, 0, w, h, colors); }
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
     // A rectangle in its parent RectTransform's rectangle (a plain parent counts as an empty one).
-    // anchoredPosition is kept in localPosition; changing anchors, size or pivot keeps it.
+    // anchoredPosition is kept in localPosition; changing the pivot keeps it.
     public sealed class RectTransform : Transform
     {
         Vector2 aMin = new Vector2(0.5f, 0.5f), aMax = new Vector2(0.5f, 0.5f), piv = new Vector2(0.5f, 0.5f), sizeD = new Vector2(100f, 100f);
@@ -39,9 +39,6 @@ namespace UnityEngine
             get { Vector3 lp = localPosition; return new Vector2(lp.x, lp.y) - AnchorPoint; }
             set { Vector2 p = AnchorPoint + value; localPosition = new Vector3(p.x, p.y, localPosition.z); }
         }
-        public Vector2 anchorMin { get { return aMin; } set { Keep(() => aMin = value); } }
-        public Vector2 anchorMax { get { return aMax; } set { Keep(() => aMax = value); } }
-        public Vector2 sizeDelta { get { return sizeD; } set { sizeD = value; } }
         public Vector2 pivot { get { return piv; } set { Keep(() => piv = value); } }
 
         public Rect rect
@@ -52,51 +49,17 @@ namespace UnityEngine
                 return new Rect(-piv.x * size.x, -piv.y * size.y, size.x, size.y);
             }
         }
-
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(sizeD, piv); }
-            set { Vector2 d = value - offsetMin; sizeD -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - piv); }
-        }
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(sizeD, Vector2.one - piv); }
-            set { Vector2 d = value - offsetMax; sizeD += d; anchoredPosition += Vector2.Scale(d, piv); }
-        }
-
-        // Bottom-left, top-left, top-right, bottom-right, in world space.
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            if (fourCornersArray == null || fourCornersArray.Length < 4) { Debug.LogError("Calling GetWorldCorners with an array that is null or has less than 4 elements."); return; }
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-        }
     }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public int sortingOrder;
         public bool pixelPerfect;
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
-
-        // Whether the CanvasGroups over a transform let its selectables be used.
-        internal static bool Allows(Transform t)
-        {
-            for (; t != null; t = t.parent)
-                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-                    if (g.isActiveAndEnabled && !g.interactable) return false;
-            return true;
-        }
     }
 }
 
@@ -119,13 +82,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public Vector2 position { get; set; }
-        public InputButton button { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 }
 
@@ -135,10 +92,8 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
-        [SerializeField] bool m_RaycastTarget = true;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -150,28 +105,15 @@ namespace UnityEngine.UI
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
     }
 
-    public class Text : MaskableGraphic
-    {
-        [SerializeField] protected string m_Text = "";
-
-        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize = 14;
-    }
-
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-
-        // interactable, and no CanvasGroup above turns interaction off.
-        public virtual bool IsInteractable() { return m_Interactable && CanvasGroup.Allows(transform); }
     }
 
-    // A left click on an active, interactable button invokes onClick.
+    // A click on an active button invokes onClick.
     public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
@@ -182,18 +124,16 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+            if (IsActive()) m_OnClick.Invoke();
         }
     }
 
     // Setting isOn to a new value raises onValueChanged; in a ToggleGroup, turning one on turns the
-    // others off, and without allowSwitchOff the last one on can't be turned off.
+    // others off, and the last one on can't be turned off.
     public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        public Graphic graphic;
         [SerializeField] ToggleGroup m_Group;
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
@@ -220,7 +160,7 @@ namespace UnityEngine.UI
         void Set(bool value)
         {
             if (m_IsOn == value) return;
-            if (!value && InLiveGroup && !m_Group.allowSwitchOff && !m_Group.ActiveToggles().Any(t => t != this)) return;
+            if (!value && InLiveGroup && !m_Group.ActiveToggles().Any(t => t != this)) return;
             m_IsOn = value;
             if (value && InLiveGroup) m_Group.NotifyToggleOn(this);
             onValueChanged.Invoke(m_IsOn);
@@ -228,8 +168,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsActive() && IsInteractable()) isOn = !isOn;
+            if (IsActive()) isOn = !isOn;
         }
 
         protected virtual void OnEnable() { if (m_Group != null) m_Group.RegisterToggle(this); }
@@ -238,10 +177,7 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] bool m_AllowSwitchOff;
         [NonSerialized] readonly List<Toggle> m_Toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
 
         public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
         public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
@@ -252,7 +188,6 @@ namespace UnityEngine.UI
             foreach (Toggle t in m_Toggles.ToArray()) if (t != toggle) t.isOn = false;
         }
 
-        public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
         public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn).ToArray(); }
     }
 }

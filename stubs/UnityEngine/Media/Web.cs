@@ -45,7 +45,6 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return done; } }
         public override bool keepWaiting { get { return !done; } }
         public string error { get { return done ? failure : null; } }
         public byte[] bytes { get { return done ? data : new byte[0]; } }
@@ -135,7 +134,8 @@ namespace UnityEngine
             return Plain(t) || Composite(t);
         }
 
-        static object New(Type t)
+        // A new instance, through its parameterless constructor when it has one (Instantiate's copies use it too).
+        internal static object New(Type t)
         {
             if (t.IsValueType) return Activator.CreateInstance(t);
             return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
@@ -277,7 +277,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+    public enum AnalyticsResult { Ok, TooManyItems, InvalidData }
 
     // Keeps what it is sent in Sent (cleared by EngineHost.Reset).
     public static class Analytics
@@ -285,8 +285,6 @@ namespace UnityEngine.Analytics
         public static readonly List<KeyValuePair<string, Dictionary<string, object>>> Sent = new List<KeyValuePair<string, Dictionary<string, object>>>();
 
         static Analytics() { EngineHost.Resetting += () => Sent.Clear(); }
-
-        public static AnalyticsResult CustomEvent(string customEventName) { return CustomEvent(customEventName, null); }
 
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
