@@ -9,6 +9,9 @@ namespace Player
     {
         public static void Main()
         {
+            // The promo server is asked on this machine unless PROMO_HOST names another.
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PROMO_HOST")))
+                Environment.SetEnvironmentVariable("PROMO_HOST", "http://127.0.0.1:8080/Scr/");
             Host.Boot();
             string line;
             while ((line = Console.ReadLine()) != null)

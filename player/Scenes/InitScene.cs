@@ -23,7 +23,7 @@ namespace Player.Scenes
             Kit.Set(data, "m_ListOfCups", Kit.Sprites("Cup", 10));
             Kit.Set(data, "m_ListOfDishes", Kit.Sprites("Dish", 10));
             Kit.Set(data, "m_ListOfKimonos", Kit.Sprites("Kimono", 8));
-            root.AddComponent<SceneLoader>();
+            Kit.Set(root.AddComponent<SceneLoader>(), "m_Fade", Kit.Obj("Fade", root.transform).AddComponent<CanvasGroup>());
             TutorialManager tutorial = root.AddComponent<TutorialManager>();
             var finger = Kit.Skeleton("Finger", root.transform);
             finger.gameObject.SetActive(false);
