@@ -9,12 +9,17 @@ namespace Game.Tests
         public void TheFamilyDrivesHomeAndTheMotorStopsAtTheMap()
         {
             using Play play = Play.AtStage(5);
-            play.Run("scene CarScene", "wait 10");
+            play.Run("scene CarScene");
+            // The stage goes up as the car leaves: the motor has stopped before the map loads.
+            for (int frame = 0; frame < 600 && DataScript.Instance.CurrentStage == 5; frame++)
+                EngineHost.Frame();
+            Assert.Equal("CarScene", play.Scene);
+            Assert.Empty(AudioController.GetStreams("motor"));
+            play.Run("wait 2");
             Assert.Equal("Map", play.Scene);
             Assert.Equal(6, PlayerPrefs.GetInt("CurrentLevel"));
             string log = play.Log.ToString();
-            Assert.True(log.IndexOf("sound motor") >= 0 && log.IndexOf("sound dh-15") < log.IndexOf("sound hp-33") && log.IndexOf("sound hp-33") < log.IndexOf("sound dh-16"), log);
-            Assert.Empty(AudioController.GetStreams("motor"));
+            Assert.True(play.InOrder("sound dh-15", "sound motor", "sound hp-33", "sound dh-16"), log);
             Assert.DoesNotContain("error:", log);
         }
     }

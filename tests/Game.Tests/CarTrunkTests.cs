@@ -13,7 +13,7 @@ namespace Game.Tests
             Assert.Equal("Map", play.Scene);
             Assert.Equal(8, PlayerPrefs.GetInt("CurrentLevel"));
             string log = play.Log.ToString();
-            Assert.True(log.IndexOf("sound dh-19") < log.IndexOf("sound hp-37") && log.IndexOf("sound hp-37") < log.IndexOf("sound dh-20"), log);
+            Assert.True(play.InOrder("sound dh-19", "sound hp-37", "sound dh-20"), log);
         }
     }
 }

@@ -61,6 +61,7 @@ namespace Game.Tests
                 play.Run("click Key" + digit);
             play.Run("click KeyOK", "wait 5");
             Assert.Equal("Map", play.Scene);
+            Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel"));
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace Game.Tests
             play.Run("scene Map", "click Home", "wait 1");
             Assert.Equal("StartScene", play.Scene);
             string log = play.Log.ToString();
-            Assert.True(log.IndexOf("sound TestButtonClick") >= 0 && log.IndexOf("sound TestButtonClick") < log.IndexOf("scene StartScene"), log);
+            Assert.True(play.InOrder("sound TestButtonClick", "scene StartScene"), log);
         }
 
         [Fact]

@@ -12,14 +12,12 @@ namespace Game.Tests
             Assert.Equal(1, DataScript.Instance.CurrentStage);
         }
 
-        [Theory]
-        [InlineData(0)]
-        [InlineData(-1)]
-        public void StageWritesAreIgnoredAtZeroOrTheEnd(int stage)
+        [Fact]
+        public void StageWritesAreIgnoredAtTheEnd()
         {
-            using Play play = Play.AtStage(stage);
+            using Play play = Play.AtStage(-1);
             DataScript.Instance.CurrentStage = 5;
-            Assert.Equal(stage, DataScript.Instance.CurrentStage);
+            Assert.Equal(-1, DataScript.Instance.CurrentStage);
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Game.Tests
             Assert.Equal(14, PlayerPrefs.GetInt("CurrentLevel"));
             Assert.Equal("Map", play.Scene);
             string log = play.Log.ToString();
-            Assert.True(log.IndexOf("sound hp-75") < log.IndexOf("sound hp-76") && log.IndexOf("sound hp-76") < log.IndexOf("scene Map"), log);
+            Assert.True(play.InOrder("sound hp-75", "sound hp-76", "scene Map"), log);
             Assert.DoesNotContain("error:", log);
         }
 

@@ -35,7 +35,7 @@ namespace Game.Tests
             play.Run("click Area2", "wait 1");
             Assert.NotNull(GameObject.Find("Level6"));
             string log = play.Log.ToString();
-            Assert.True(log.IndexOf("scene LastScene") < log.IndexOf("sound hp-84") && log.IndexOf("sound hp-84") < log.IndexOf("scene Map"), log);
+            Assert.True(play.InOrder("scene LastScene", "sound hp-84", "scene Map"), log);
             Assert.DoesNotContain("error:", log);
         }
 

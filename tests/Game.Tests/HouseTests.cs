@@ -13,7 +13,7 @@ namespace Game.Tests
             Assert.Equal("Map", play.Scene);
             Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel"));
             string log = play.Log.ToString();
-            Assert.True(log.IndexOf("sound dh-3") < log.IndexOf("sound mh-1") && log.IndexOf("sound mh-1") < log.IndexOf("sound dh-4"), log);
+            Assert.True(play.InOrder("sound dh-3", "sound mh-1", "sound dh-4"), log);
             Assert.DoesNotContain("Exception", log);
         }
 

@@ -24,7 +24,7 @@ namespace Game.Tests
             Assert.Equal("Map", play.Scene);
             Assert.Equal(3, PlayerPrefs.GetInt("CurrentLevel"));
             string log = play.Log.ToString();
-            Assert.True(log.IndexOf("sound hp-11") < log.IndexOf("sound hp-13") && log.IndexOf("sound hp-13") < log.IndexOf("sound n-7"), log);
+            Assert.True(play.InOrder("sound hp-11", "sound hp-13", "sound n-7"), log);
         }
 
         [Fact]

@@ -53,6 +53,22 @@ namespace Game.Tests
             return Run("click Blocker", "wait 1");
         }
 
+        /// <summary>
+        /// Whether the log holds every line, each after the one before.
+        /// </summary>
+        public bool InOrder(params string[] lines)
+        {
+            string log = Log.ToString();
+            int at = 0;
+            foreach (string line in lines)
+            {
+                at = log.IndexOf(line, at);
+                if (at < 0)
+                    return false;
+            }
+            return true;
+        }
+
         public string Scene => SceneManager.GetActiveScene().name;
 
         public void Dispose()

@@ -17,7 +17,7 @@ namespace Game.Tests
             play.Run("wait 10");
             Assert.Equal("Map", play.Scene);
             string log = play.Log.ToString();
-            Assert.True(log.IndexOf("sound n-1") < log.IndexOf("sound n-2") && log.IndexOf("sound n-2") < log.IndexOf("sound n-3") && log.IndexOf("sound n-3") < log.IndexOf("scene Map"), log);
+            Assert.True(play.InOrder("sound n-1", "sound n-2", "sound n-3", "scene Map"), log);
             play.Run("click Area0", "click Level1", "wait 1");
             Assert.Equal("House", play.Scene);
             Assert.Equal(1, DataScript.Instance.CurrentStage);
