@@ -86,16 +86,19 @@ namespace Game.Tests
         [Fact]
         public void ASecondBootBeforeTheUpdateTimeReadsTheCacheWithoutAskingForTheSet()
         {
-            using Server server = Serve((Other, 1));
+            Server server = Serve((Other, 1));
             using Play play = new Play(promoHost: server.Url);
             Until(play, () => m_Received.Count > 0);
+            // The server is gone: a request for the set would now be logged as asked for.
+            server.Dispose();
             m_Received.Clear();
-            m_Served.Clear();
+            play.Log.Clear();
+            PromoModule.debug = true;
             Host.Boot(play.Dir, null, false);
             Assert.Equal(Other, Assert.Single(m_Received).app_bundle);
-            Until(play, () => false, 0.5);
+            Until(play, () => false, 1);
             Assert.Single(PromoModule.Instance.GetPromoItems(10));
-            Assert.DoesNotContain(m_Served, line => line.Contains("getpromosetjson.php"));
+            Assert.DoesNotContain("ReceivePromoSet", play.Log.ToString());
         }
 
         [Fact]
