@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Adds a click sound and a 10 ms vibration to a Button, or to a Toggle on the same object if there
-/// is no Button.
+/// Adds a click sound and a 10 ms vibration (while the vibration setting is on) to a Button, or to a
+/// Toggle on the same object if there is no Button.
 /// </summary>
 public class ButtonClickSound : MonoBehaviour
 {
@@ -41,7 +41,8 @@ public class ButtonClickSound : MonoBehaviour
         if (enabled)
         {
             AudioController.PlaySound(ClickSound);
-            Vibration.Vibrate(10L);
+            if (GameSettings.IsVibroEnabled())
+                Vibration.Vibrate(10L);
         }
     }
 }

@@ -54,11 +54,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AButtonClicksAndVibrates()
+        public void AButtonClicksAndVibratesOnlyWhileTheVibroSwitchIsOn()
         {
             using Play play = Play.AtStage(7);
-            play.Run("scene Map", "click SettingsButton");
+            play.Run("scene Map", "click VibroToggle", "click SettingsButton");
+            Assert.Equal(0, PlayerPrefs.GetInt("Vibro"));
             Assert.Contains("sound TestButtonClick", play.Log.ToString());
+            Assert.Empty(Vibration.Calls);
+
+            play.Run("click SettingsButton", "click VibroToggle", "click SettingsButton");
             Assert.Equal(new[] { 10L }, Vibration.Calls);
         }
     }
