@@ -5,6 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -63,6 +64,9 @@ namespace Player
                 case "click" when arg != null:
                     Click(arg);
                     break;
+                case "look" when arg != null:
+                    Look(arg);
+                    break;
                 case "drag" when words.Length == 3:
                     Drag(words[1], words[2]);
                     break;
@@ -85,7 +89,7 @@ namespace Player
                     EngineHost.Frame();
                     break;
                 default:
-                    Say("unknown command: " + line.Trim() + " (scene NAME, wait SECONDS, click OBJECT, drag OBJECT TARGET, press OBJECT|X Y, release, key KEYCODE, quit)");
+                    Say("unknown command: " + line.Trim() + " (scene NAME, wait SECONDS, click OBJECT, look OBJECT, drag OBJECT TARGET, press OBJECT|X Y, release, key KEYCODE, quit)");
                     break;
             }
             return true;
@@ -134,6 +138,24 @@ namespace Player
                 EngineHost.SetPointer(ScreenPoint(target), false);
             }
             EngineHost.Frame();
+        }
+
+        /// <summary>
+        /// Prints each active object of that name: its world position and the sprite it shows.
+        /// </summary>
+        static void Look(string name)
+        {
+            GameObject[] found = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).ToArray();
+            if (found.Length == 0)
+                Say("no object " + name);
+            foreach (GameObject go in found)
+            {
+                SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
+                Image image = go.GetComponent<Image>();
+                Sprite sprite = renderer != null ? renderer.sprite : image != null ? image.sprite : null;
+                Vector3 at = go.transform.position;
+                Say(string.Format(CultureInfo.InvariantCulture, "{0} at {1:0.##} {2:0.##} shows {3}", name, at.x, at.y, sprite != null ? sprite.name : "no sprite"));
+            }
         }
 
         static void Drag(string name, string targetName)

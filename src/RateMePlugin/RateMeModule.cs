@@ -30,6 +30,7 @@ namespace RateMePlugin
             if (just_check && PlayerPrefs.GetInt(RATED_KEY, 0) == 1)
                 return false;
 
+            Debug.Log("RateMe: rating asked with the " + (custom_message ? "custom" : "default") + " message");
             m_Message.SetActive(!custom_message);
             m_CustomMessage.SetActive(custom_message);
             ShowPannel(true);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -58,6 +59,7 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.keep = true;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T)).Cast<T>().ToArray(); }
         public static Object FindObjectOfType(Type type)
         {
             foreach (Object o in Engine.FindObjects(type)) return o;
