@@ -120,7 +120,7 @@ namespace IxlaLia {
     /// Starts the clip at a random point in its length, so several instances do not animate in
     /// lockstep.
     /// </summary>
-    public static TrackEntry SetAnimationAtRandomFrame(this Spine.AnimationState state, int trackIndex, string animationName, bool loop) {
+    public static TrackEntry SetAnimationAtRandomFrame(this AnimationState state, int trackIndex, string animationName, bool loop) {
 
       TrackEntry track = state.SetAnimation(trackIndex, animationName, loop);
       track.TrackTime = UnityEngine.Random.Range(0, track.Animation.Duration);

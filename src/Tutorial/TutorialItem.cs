@@ -1,14 +1,12 @@
 using System;
 using UnityEngine;
 
-namespace Tutorial
-{
+namespace Tutorial {
     /// <summary>
     /// One step of a finger hint: an animation at a place, optionally moved along a path.
     /// </summary>
     [Serializable]
-    public class TutorialItem
-    {
+    public class TutorialItem {
         public FingerAnimations m_AnimationName;
         public int m_TrackIndex;
         public Vector3 m_StartPosition;
@@ -19,15 +17,13 @@ namespace Tutorial
         public int m_Layer = 0;
         public string m_SortingLayerName = "Default";
 
-        public TutorialItem(FingerAnimations _AnimationName, Vector3 _StartPosition)
-        {
+        public TutorialItem(FingerAnimations _AnimationName, Vector3 _StartPosition) {
             m_AnimationName = _AnimationName;
             m_StartPosition = _StartPosition;
         }
 
         public TutorialItem(FingerAnimations _AnimationName, Vector3 _StartPosition, int _TrackIndex, bool _Loop, int _SortingOrder = 25, int _Layer = 0, string _SortingLayerName = "Default")
-            : this(_AnimationName, _StartPosition)
-        {
+            : this(_AnimationName, _StartPosition) {
             m_TrackIndex = _TrackIndex;
             m_Loop = _Loop;
             m_SortingOrder = _SortingOrder;
@@ -36,16 +32,14 @@ namespace Tutorial
         }
 
         public TutorialItem(FingerAnimations _AnimationName, Vector3 _StartPosition, Vector3[] _Path, bool _Loop, float _Time)
-            : this(_AnimationName, _StartPosition)
-        {
+            : this(_AnimationName, _StartPosition) {
             m_Path = _Path;
             m_Loop = _Loop;
             m_Time = _Time;
         }
 
         public TutorialItem(FingerAnimations _AnimationName, int _TrackIndex, Vector3 _StartPosition, Vector3[] _Path, bool _Loop, float _Time, int _SortingOrder, int _Layer, string _SortingLayerName)
-            : this(_AnimationName, _StartPosition, _TrackIndex, _Loop, _SortingOrder, _Layer, _SortingLayerName)
-        {
+            : this(_AnimationName, _StartPosition, _TrackIndex, _Loop, _SortingOrder, _Layer, _SortingLayerName) {
             m_Path = _Path;
             m_Time = _Time;
         }
