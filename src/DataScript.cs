@@ -451,9 +451,9 @@ public class DataScript : MonoBehaviour
     public Sprite GetKimono( int index = -1 )
     {
         // The saved kimono id is one-based when it picks the current sprite: KimonoId 1 gives
-        // m_ListOfKimonos[0]. An explicit index is used as is.
+        // m_ListOfKimonos[0], as does a fresh game's 0. An explicit index is used as is.
         if (index < 0)
-            return m_ListOfKimonos[m_KimonoId - 1 ];
+            return m_ListOfKimonos[m_KimonoId > 0 ? m_KimonoId - 1 : 0];
         return m_ListOfKimonos[index];
     }
 

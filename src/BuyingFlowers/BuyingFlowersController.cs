@@ -136,11 +136,11 @@ namespace BuyingFlowers
 
         /// <summary>
         /// Flowers are disabled in GoodFlower and only become tappable again when Reaching
-        /// completes.
+        /// completes, while an item is still wanted.
         /// </summary>
         void OnCompletePeppaHand(TrackEntry trackEntry)
         {
-            if (trackEntry.Animation.Name == "Reaching")
+            if (trackEntry.Animation.Name == "Reaching" && index < m_Ikebanas[m_IkebanaID].items.Length)
             {
                 for (int i = 0; i < m_FlowerScripts.Length; i++)
                 {

@@ -10,7 +10,7 @@ namespace BuyingFlowers
     /// This is a value type, so copies get their own fields. The indexes array is still shared by
     /// reference between copies.
     /// </summary>
-    [SerializeField]
+    [System.Serializable]
     public struct IkebanaScript
     {
         public Sprite full;

@@ -127,9 +127,9 @@ namespace CatScene
             // pending OnComplete cannot set SitDown after leaving.
             DOTween.KillAll();
 
-            // Narration n-3 is not stopped here.
             AudioController.StopSound("n-1");
             AudioController.StopSound("n-2");
+            AudioController.StopSound("n-3");
 
             AudioController.PlaySound("TestButtonClick");
             Play();

@@ -54,11 +54,12 @@ namespace Dragon
 
         /// <summary>
         /// Shifts the home slot one place left by 6.5 units after an earlier item is removed; the
-        /// stored home moves too, so later returns use the new slot.
+        /// stored home moves too, so later returns use the new slot. A return under way is
+        /// completed first, so its callback still resets the item.
         /// </summary>
         public void Change()
         {
-            transform.DOKill();
+            transform.DOKill(true);
             startLocalPosition.x -= 6.5f;
             transform.DOLocalMove(startLocalPosition, time - 0.2f).SetId(DragonScript.Instance.GetID());
         }

@@ -314,6 +314,8 @@ namespace House
                         }
 
                     }
+                    // The pulse started in step 9 is stopped first, so one pulse runs.
+                    sp.DOKill();
                     DoColor(0.5f, true);
                     coroutine = StartCoroutine(Change(slot2));
                     AudioController.PlaySound("n-6", AudioController.StreamGroup.FX, 1, false, 1);

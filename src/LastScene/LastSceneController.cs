@@ -40,6 +40,10 @@ namespace LastScene
             {
                 m_Mother.Initialize(false);
             }
+            if(m_MotherHand.state == null)
+            {
+                m_MotherHand.Initialize(false);
+            }
             if(m_Hippo.state == null)
             {
                 m_Hippo.Initialize(false);

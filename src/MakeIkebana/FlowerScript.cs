@@ -55,6 +55,7 @@ namespace MakeIkebana
         {
             if (isDown)
             {
+                isDown = false;
                 if (!MakeIkebanaController.Instance.ChekItem(ID, this))
                 {
                     MoveBack();

@@ -51,9 +51,7 @@ namespace Mask
                 transform.DOScaleX(m_StartLocalScale.x * 1.2f, 0.05f)
                     .SetId(MasksController.Instance.GetID());
 
-                // Y is squashed from the X scale, so the 0.6 factor only matches the height when
-                // the starting scale is uniform.
-                transform.DOScaleY(m_StartLocalScale.x * 0.6f, 0.05f)
+                transform.DOScaleY(m_StartLocalScale.y * 0.6f, 0.05f)
                     .SetId(MasksController.Instance.GetID())
                     .OnComplete(() =>
                     {

@@ -88,7 +88,7 @@ namespace Wardrobe
 
         void Start()
         {
-            m_Curtain.state.End += OnEndCurtain;
+            m_Curtain.state.Complete += OnEndCurtain;
             m_PeppaInKimono.state.Complete += OnComplete;
             m_PeppaInKimono.state.Event += OnEvent;
             m_PeppaInKimono.gameObject.SetActive(false);

@@ -27,7 +27,8 @@ namespace Game.Tests
             play.Run("scene BuyingFlowers", "wait 10");
             for (int taps = 0; taps < 15 && Wanted().bunch != null; taps++)
                 play.Run("click " + Wanted().bunch, "wait 1.5");
-            play.Run("wait 2").CloseDialogue();
+            // A tap during the closing lines, once the last flower is in the bouquet, takes nothing.
+            play.Run("click Bunch_0", "wait 2").CloseDialogue();
             Assert.Equal("Map", play.Scene);
             Assert.Equal(10, PlayerPrefs.GetInt("CurrentLevel"));
             Assert.Equal(DataScript.Instance.IkebanaID, PlayerPrefs.GetInt("IkebanaID", -1));

@@ -13,6 +13,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFreshSaveWearsTheFirstKimono()
+        {
+            using Play play = new Play();
+            Assert.Same(DataScript.Instance.GetKimono(0), DataScript.Instance.GetKimono());
+        }
+
+        [Fact]
         public void StageWritesAreIgnoredAtTheEnd()
         {
             using Play play = Play.AtStage(-1);

@@ -1,3 +1,5 @@
+using System;
+using Dragon;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +23,28 @@ namespace Game.Tests
             string log = play.Log.ToString();
             Assert.True(play.InOrder("sound hp-75", "sound hp-76", "scene Map"), log);
             Assert.DoesNotContain("error:", log);
+        }
+
+        /// <summary>
+        /// Presses a part, moves it so it lies on the place of that index, and lets go.
+        /// </summary>
+        static string[] DropOn(string part, int place)
+        {
+            return new[] { "press " + part, FormattableString.Invariant($"press {-3.5f + 1.6f * place} -2.5"), "release" };
+        }
+
+        [Fact]
+        public void InGameModeAPartBackFromAWrongPlaceIsRestoredWhenAnEarlierPartLands()
+        {
+            using Play play = Play.AtStage(12);
+            DataScript.Instance.GameMode = true;
+            play.Run("scene Dragon", "wait 1");
+            int first = GameObject.Find("Part1").GetComponent<ElementScript>().ID;
+            play.Run(DropOn("Part2", first)).Run(DropOn("Part1", first)).Run("wait 1");
+            Assert.NotNull(GameObject.Find("Place" + (first + 1)));
+            Transform back = GameObject.Find("Part2").transform, untouched = GameObject.Find("Part3").transform;
+            Assert.Equal(untouched.localScale, back.localScale);
+            Assert.Equal(untouched.GetComponent<SpriteRenderer>().sortingOrder, back.GetComponent<SpriteRenderer>().sortingOrder);
         }
 
         [Fact]

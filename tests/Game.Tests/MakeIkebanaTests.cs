@@ -27,7 +27,8 @@ namespace Game.Tests
         {
             using Play play = AtIkebana2();
             Vector3 start = GameObject.Find("Flower0").transform.position;
-            play.Run("drag Flower0 Place1", "wait 1");
+            // While it flies back it cannot be taken, not even onto its place (-6 2).
+            play.Run("drag Flower0 Place1", "press Flower0", "press -5.5 1.5", "release", "wait 1");
             Assert.Equal(start, GameObject.Find("Flower0").transform.position);
             Assert.Equal("White0", GameObject.Find("Place0").GetComponent<SpriteRenderer>().sprite.name);
             Assert.DoesNotContain("sound fx-5", play.Log.ToString());
