@@ -87,14 +87,15 @@ namespace Effects
         }
         /// <summary>
         /// Each tween's OnComplete calls this method again with the direction flipped, so one call
-        /// keeps pulsing until the tweens are killed. Each call loops over every material, and
-        /// every finished tween starts a new round for all of them. With two materials, one round
-        /// therefore starts four tweens.
+        /// keeps pulsing until the tweens are killed. Each call first kills the materials' running
+        /// tweens, so the first tween to finish starts the next round for all of them and one
+        /// tween a material runs.
         /// </summary>
         public void DoMeshColor(bool direction, float time)
         {
             foreach (var material in m_MeshRenderer.materials)
             {
+                DOTween.Kill(material);
                 if (direction)
                 {
                     material.DOColor(m_Color, time).OnComplete(() =>
@@ -223,10 +224,8 @@ namespace Effects
                     }
                 }
             }
-            // Every silhouette pixel stamps m_Color onto clear pixels around it in result. Because
-            // the loop bounds are exclusive, the square spans m_Border pixels before the pixel and
-            // m_Border - 1 after it. This uneven reach can shift the outline by a pixel toward
-            // lower x and y.
+            // Every silhouette pixel stamps m_Color onto clear pixels around it in result: the
+            // square spans m_Border pixels on each side of it.
             for (int i = 0; i < texture.width; i++)
             {
                 for (int j = 0; j < texture.height; j++)
@@ -252,10 +251,17 @@ namespace Effects
                 }
             }
             result.Apply();
-            // Pivot is the centre, so the padded sprite stays centred on the same point as a
-            // centred prototype.
-            m_SpriteRenderer.sprite = Sprite.Create(result, new Rect(0, 0, result.width, result.height), new Vector2(0.5f, 0.5f));
+            // The prototype's pivot, moved by the padding, and its pixels per unit keep the padded
+            // sprite over the prototype.
+            Sprite prototype = m_SpriteRendererPrototype.sprite;
+            m_SpriteRenderer.sprite = Sprite.Create(result, new Rect(0, 0, result.width, result.height), new Vector2((prototype.pivot.x + m_Border) / result.width, (prototype.pivot.y + m_Border) / result.height), prototype.pixelsPerUnit);
             m_SpriteRenderer.color = Color.clear;
+        }
+        private void OnDestroy()
+        {
+            Destroy(m_ExampleTexture);
+            Destroy(texture);
+            Destroy(result);
         }
         public void DoSpriteColor(bool direction, float time)
         {
@@ -291,9 +297,9 @@ namespace Effects
             minY = y - m_Border;
             maxY = y + m_Border;
             ChekMinMax();
-            for (int i = minX; i < maxX; i++)
+            for (int i = minX; i <= maxX; i++)
             {
-                for (int j = minY; j < maxY; j++)
+                for (int j = minY; j <= maxY; j++)
                 {
                     // Only pixels outside the silhouette, which are clear in texture, get
                     // coloured, so the outline never covers the filled shape.
@@ -380,8 +386,8 @@ namespace Effects
             return true;
         }
         /// <summary>
-        /// Clamps to width-1 and height-1. Because loops use i &lt; max, the last row and column
-        /// are never visited.
+        /// Clamps to width-1 and height-1. The count loops use i &lt; max, so they never visit the
+        /// last row and column; DrawResult's loops include it.
         /// </summary>
         private void ChekMinMax()
         {

@@ -113,7 +113,7 @@ namespace Effects
             // Padded by m_Border on every side so the outline can grow past the silhouette, e.g.
             // 250 by 300 with m_Border 5 gives 260 by 310.
             result = new Texture2D(width + m_Border * 2, height + m_Border * 2);
-            GameObject obj = Instantiate(new GameObject(), Vector3.zero, Quaternion.identity);
+            GameObject obj = new GameObject();
             obj.transform.SetParent(transform);
             obj.name = "res";
             sp = obj.AddComponent(typeof(SpriteRenderer)) as SpriteRenderer;
@@ -154,6 +154,7 @@ namespace Effects
             result.SetPixels(m_Border, m_Border, texture.width, texture.height, texture.GetPixels());
             // texture is replaced by a copy of the padded result, so DrawOutline can read texture
             // and write result with the same coordinates.
+            Destroy(texture);
             texture = new Texture2D(result.width, result.height);
             texture.SetPixels(result.GetPixels());
             texture.Apply();
@@ -444,9 +445,9 @@ namespace Effects
             minY = y - m_Border;
             maxY = y + m_Border;
             ChekMinMax();
-            for (int i = minX; i < maxX; i++)
+            for (int i = minX; i <= maxX; i++)
             {
-                for (int j = minY; j < maxY; j++)
+                for (int j = minY; j <= maxY; j++)
                 {
                     if (texture.GetPixel(i, j).a == 0)
                     {

@@ -141,6 +141,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGlowOverAMeshOfTwoMaterialsPulsesWithOneTweenEach()
+        {
+            using Play play = new Play();
+            GameObject quad = new GameObject("Quad");
+            quad.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+            MeshRenderer renderer = quad.AddComponent<MeshRenderer>();
+            renderer.materials = new[] { new Material(Shader.Find("Sprites/Default")), new Material(Shader.Find("Sprites/Default")) };
+            BackLighting glow = new GameObject("Glow").AddComponent<BackLighting>();
+            Player.Kit.Set(glow, "m_MeshRendererPrototype", renderer);
+            play.Run("wait 0.1");
+            glow.DoMeshColor(true, 0.5f);
+            play.Run("wait 2.9");
+            foreach (Material material in glow.GetComponent<MeshRenderer>().materials)
+                Assert.Equal(1, DG.Tweening.DOTween.Kill(material));
+        }
+
+        [Fact]
         public void TheDrawnMeshFollowsItsMarkers()
         {
             using Play play = new Play();

@@ -138,6 +138,8 @@ namespace UnityEngine
         }
 
         public Texture2D texture { get { return tex; } }
+        public Vector2 pivot { get { return pivotPixels; } }
+        public float pixelsPerUnit { get { return ppu; } }
 
         // Local bounds in world units around the pivot.
         public Bounds bounds
