@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace FenveFen
 {
@@ -143,7 +144,7 @@ namespace FenveFen
                                     // Float is tried first, so an integer such as "3" also parses
                                     // as float and is sent as 3.0f; the int branch is reached only
                                     // for text that float rejects.
-                                    if (float.TryParse(str_value, out float_value))
+                                    if (float.TryParse(str_value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float_value))
                                     {
                                         value = (object)float_value;
                                         LogMessage(unity_event_name + " param " + key + " is float");

@@ -55,6 +55,8 @@ namespace FenveFen
         }
         protected virtual void AnimatePanel(bool show, bool use_tween)
         {
+            // A hide still running would deactivate the panel on completion.
+            pannel.DOKill();
             if (use_tween)
             {
                 // When showing, objects are activated before the scale-up so it is visible. When

@@ -38,11 +38,10 @@ namespace FenveFen {
                     ParseIcons();
                 }
 
-                // Destroy is deferred to the end of the frame, so the old children still exist
-                // while the new ones are added.
+                // DestroyImmediate, since Destroy is not allowed outside play mode.
                 for (int i = toggles_parrent.childCount - 1; i >= 0; i--)
                 {
-                    Destroy(toggles_parrent.GetChild(i).gameObject);
+                    DestroyImmediate(toggles_parrent.GetChild(i).gameObject);
                 }
                 var g = toggles_parrent.GetComponent<ToggleGroup>();
                 // Toggles follow the dictionary's enumeration order, not necessarily lang_array

@@ -102,7 +102,7 @@ namespace PromoPlugin
 
         private void ClearLocalData()
         {
-            RemoveFile(GetExternalPath() + promo_key);
+            RemoveFile(GetExternalPath() + promo_data_file);
         }
 
         private void RemoveFile(string path)
@@ -262,9 +262,14 @@ namespace PromoPlugin
             using (WWW www = new WWW(package_inf.icon_url))
             {
                 yield return www;
-                if (string.IsNullOrEmpty(www.error) && (float)www.texture.width >= 100f)
+                if (string.IsNullOrEmpty(www.error))
                 {
                     icon = www.texture;
+                    if ((float)icon.width < 100f)
+                    {
+                        Destroy(icon);
+                        icon = null;
+                    }
                 }
             }
             if (icon != null && on_complete != null)
@@ -301,13 +306,16 @@ namespace PromoPlugin
                 Debug.Log("PromoModule: ReceivePromoSet " + url);
             }
             int attempts = 0;
-            using (WWW www = new WWW(url))
+            WWW www = new WWW(url);
+            try
             {
                 do
                 {
                     if (attempts > 0)
                     {
                         yield return new WaitForSeconds(5f);
+                        www.Dispose();
+                        www = new WWW(url);
                     }
                     attempts++;
                     yield return www;
@@ -334,6 +342,10 @@ namespace PromoPlugin
                         InitPromoSet(promoData.promo_set);
                     }
                 }
+            }
+            finally
+            {
+                www.Dispose();
             }
         }
 

@@ -16,9 +16,9 @@ namespace PromoPlugin
 
         public static bool IsAppInstalled(string bundleID)
         {
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject androidJavaObject2 = androidJavaObject.Call<AndroidJavaObject>("getPackageManager");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject androidJavaObject2 = androidJavaObject.Call<AndroidJavaObject>("getPackageManager");
             AndroidJavaObject androidJavaObject3 = null;
             try
             {
@@ -31,6 +31,7 @@ namespace PromoPlugin
             {
                 Debug.Log(bundleID + " installed = " + (androidJavaObject3 != null));
             }
+            androidJavaObject3?.Dispose();
             return androidJavaObject3 != null;
         }
 

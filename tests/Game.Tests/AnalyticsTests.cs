@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using FenveFen;
 using UnityEngine;
 using Xunit;
@@ -25,7 +26,10 @@ namespace Game.Tests
         public void LevelCompleteReachesUnityAnalyticsTypedAndSkipsSegmentsWithoutKeyOrValue()
         {
             using Play play = new Play();
-            AnalyticsManager.LogEvent(AnalyticsEvents.LevelComplete, "level:3;time:12.5;mode:easy;:b;a:;c");
+            // A device whose locale writes decimals with a comma.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { AnalyticsManager.LogEvent(AnalyticsEvents.LevelComplete, "level:3;time:12.5;mode:easy;:b;a:;c"); }
+            finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
             KeyValuePair<string, Dictionary<string, object>> sent = Assert.Single(UnityAnalytics.Sent);
             Assert.Equal("LevelComplete", sent.Key);
             Assert.Equal(new Dictionary<string, object> { { "level", 3f }, { "time", 12.5f }, { "mode", "easy" } }, sent.Value);

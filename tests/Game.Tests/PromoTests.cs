@@ -102,13 +102,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFailingServerLeavesNoCacheAndNoItems()
+        public void AFailingServerIsAskedFiveTimesAndASetCachedByAnOlderVersionIsNotUsed()
         {
             using Server server = new Server(Path.Combine(m_Folder, "missing.json"), "PROMO_HASH_KEY_PLACEHOLDER", 0, m_Served.Enqueue);
             PromoModule.debug = true;
-            using Play play = new Play(promoHost: server.Url);
-            Until(play, () => play.Log.ToString().Contains("Receive PromoSet from OBTAVEL server failed"));
+            using Play play = new Play(() =>
+            {
+                PlayerPrefs.SetInt("PromoVersion", PromoModule.promo_version - 1);
+                Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "OBTAVELPromo"));
+                File.WriteAllText(Path.Combine(Application.persistentDataPath, "OBTAVELPromo", "promo_data.json"), "{\"promo_set\":[{\"app_bundle\":\"" + Other + "\",\"app_weight\":1}],\"pub\":\"Publisher\"}");
+                File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "OBTAVELPromo", Other + ".png"), new Texture2D(120, 120).EncodeToPNG());
+            }, promoHost: server.Url);
+            Until(play, () => play.Log.ToString().Contains("Receive PromoSet from OBTAVEL server failed"), 30);
             Assert.Contains("failed: 500", play.Log.ToString());
+            Assert.Equal(5, m_Served.Count(line => line.Contains("getpromosetjson.php")));
             Assert.False(File.Exists(Cache(play, "promo_data.json")));
             Assert.Empty(PromoModule.Instance.GetPromoItems(10));
             Assert.Empty(m_Received);
