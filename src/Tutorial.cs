@@ -327,11 +327,9 @@ public class Tap : TutorialPrimitiveBase<Tap>, ITutorialPrimitive {
     Kill();
     _finger.transform.position = _tapPosition;
 
-    // Passing a null update callback is fine here. The tween is used only for its duration and its
-    // callbacks.
     _tween =
     DOVirtual
-      .Float(0, 1, FingerUtils.TAP_ANIM_LENGTH, null)
+      .Float(0, 1, FingerUtils.TAP_ANIM_LENGTH, a => { })
       .SetAs(tParams())
       .SetUpdate(false);
   }

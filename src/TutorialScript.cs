@@ -19,14 +19,10 @@ public class TutorialScript : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-    }
-
-    // Start is called before the first frame update
-    void Start()
-    {
         m_FingerRenderer = m_Finger.GetComponent<Renderer>();
 
-        // Subscribes once here; Instance is set in Awake so callers may use it before Start.
+        // Subscribes once here, with Instance, so callers may use it in their own Start.
+        m_Finger.Initialize(false);
         m_Finger.state.Complete += OnComplete;
     }
 
@@ -84,6 +80,7 @@ public class TutorialScript : MonoBehaviour
         m_Finger.transform.position = tapPosition;
         m_Finger.gameObject.SetActive(true);
         m_Finger.state.SetAnimation(0, "Tap_Down", false);
+        m_Finger.gameObject.layer = layer;
         m_FingerRenderer.sortingOrder = sortingOrder;
         m_FingerRenderer.sortingLayerName = sortingLayerName;
 
@@ -108,6 +105,7 @@ public class TutorialScript : MonoBehaviour
         m_Finger.transform.position = tapPosition;
         m_Finger.gameObject.SetActive(true);
         m_Finger.state.SetAnimation(0, "Tap_Down", false);
+        m_Finger.gameObject.layer = layer;
         m_FingerRenderer.sortingOrder = sortingOrder;
         m_FingerRenderer.sortingLayerName = sortingLayerName;
 

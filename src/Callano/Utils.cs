@@ -21,10 +21,10 @@ namespace Callano
         public static TrackEntry SetAnimationWithDuration(this Spine.AnimationState state, int trackIndex, string animationName, bool loop, float duration)
         {
             TrackEntry track = state.SetAnimation(trackIndex, animationName, loop);
-            // Lerp clamps duration to 0–1 and scales it to 0–100. For example, 0.5 gives a
-            // TrackTime of 50 times the animation length.
+            // Lerp clamps duration to 0–1 and scales it to a percentage of the animation length.
+            // For example, 0.5 starts the track halfway through.
             duration = Mathf.Lerp(0f, 100f, duration);
-            track.TrackTime = track.Animation.Duration * duration;
+            track.TrackTime = track.Animation.Duration * duration / 100f;
 
             return track;
         }

@@ -42,6 +42,7 @@ namespace IxlaLia {
     public static float GetAnimLength(this SkeletonDataAsset asset, string name) {
       if(asset == null) {
         Debug.LogError("Finger Manager Is Not Initialised. Call  \"FingerManager.Init()\" in the main thread once");
+        return 0;
       }
       return asset.GetSkeletonData(true).FindAnimation(name).Duration;
     }
@@ -57,7 +58,7 @@ namespace IxlaLia {
           // plays the clips through the non-delayed branch.
           DOVirtual
           .DelayedCall(UnityEngine.Random.Range(delayFrom, delayTo), () => {
-            SetSpineAnimation(anim, clip1, clip2);
+            SetSpineAnimation(anim, clip1, clip2, loop: loop);
 
           }, true)
           .SetUpdate(false);

@@ -34,8 +34,8 @@ namespace Tutorial {
             m_CurrentStep = 0;
             m_IsFinishCurrentCycle = false;
             m_Finger = _Finger;
-            // The renderer is looked up once and kept across later Initialize calls.
-            if(m_FingerRenderer == null) {
+            // The renderer is looked up again only for another finger.
+            if(m_FingerRenderer == null || m_FingerRenderer.gameObject != m_Finger.gameObject) {
                 m_FingerRenderer = m_Finger.GetComponent<Renderer>();
             }
 
@@ -44,7 +44,8 @@ namespace Tutorial {
                 m_Finger.Initialize(false);
             }
             
-            // Subscribed on every Initialize call. Only Stop with false unsubscribes.
+            // Subscribed once, however many times Initialize is called. Only Stop with false unsubscribes.
+            m_Finger.state.Complete -= OnFingerComplete;
             m_Finger.state.Complete += OnFingerComplete;
             m_AnimationList = new List<TutorialItem>();
             m_IsMove = _IsMove;
@@ -166,6 +167,10 @@ namespace Tutorial {
 
             if(m_IsFinishCurrentCycle) {
                 Stop();
+                if(FinishCurrentCycle != null) {
+                    FinishCurrentCycle();
+                }
+                return;
             }
 
             if (m_IsHideInDelay) {

@@ -122,7 +122,7 @@ namespace DG.Tweening
         /// <summary>Tweens a float that is not stored anywhere, handing each new value to the callback.</summary>
         public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
         {
-            return DOTween.To(() => from, x => { if (onVirtualUpdate != null) onVirtualUpdate(x); }, to, duration);
+            return DOTween.To(() => from, x => onVirtualUpdate(x), to, duration);
         }
     }
 }

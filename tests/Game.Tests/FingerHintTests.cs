@@ -1,6 +1,8 @@
+using System;
 using IxlaLia;
 using Player;
 using Spine.Unity;
+using Tutorial;
 using UnityEngine;
 using Xunit;
 
@@ -92,13 +94,44 @@ namespace Game.Tests
             Assert.DoesNotContain("error:", play.Log.ToString());
         }
 
+        [Fact]
+        public void ATutorialStoppedAtTheEndOfItsCycleStaysHiddenAndSaysItFinished()
+        {
+            using Play play = new Play();
+            play.Run("wait 1");
+            SkeletonAnimation finger = NewFinger().GetComponent<SkeletonAnimation>();
+            TutorialController tutorial = new TutorialController();
+            tutorial.Initialize(finger, false, 1f);
+            tutorial.AddTutorialItem(new TutorialItem(Tutorial.FingerAnimations.Tap, Vector3.zero));
+            int finished = 0;
+            Action onFinished = () => finished++;
+            TutorialController.FinishCurrentCycle += onFinished;
+            try
+            {
+                tutorial.Play();
+                tutorial.Stop(true);
+                play.Run("wait 0.4");
+                Assert.True(finger.gameObject.activeSelf);
+                play.Run("wait 2");
+                Assert.False(finger.gameObject.activeSelf);
+                Assert.Equal(1, finished);
+            }
+            finally
+            {
+                TutorialController.FinishCurrentCycle -= onFinished;
+            }
+        }
+
         static TutorialScript NewTutorialScript(out SkeletonAnimation finger)
         {
             finger = Kit.Skeleton("OldFinger", SkeletonDataAsset.Placeholder("OldFinger").Anim("Tap_Down", 0.5f).Anim("Tap_Up", 0.5f));
             finger.Initialize(false);
             finger.gameObject.SetActive(false);
-            TutorialScript script = Kit.Obj("Tutorial").AddComponent<TutorialScript>();
-            Kit.Set(script, "m_Finger", finger);
+            // Its finger is set before Awake, as a scene's serialized field is.
+            GameObject tutorial = Kit.Obj("Tutorial");
+            tutorial.SetActive(false);
+            TutorialScript script = Kit.Set(tutorial.AddComponent<TutorialScript>(), "m_Finger", finger);
+            tutorial.SetActive(true);
             return script;
         }
 
@@ -108,7 +141,7 @@ namespace Game.Tests
             using Play play = new Play();
             play.Run("wait 1");
             TutorialScript script = NewTutorialScript(out SkeletonAnimation finger);
-            play.Run("wait 0.1");
+            // Before its Start, as another script's Start would.
             TutorialScript.Instance.Tap(new Vector2(3, -2));
             Assert.True(finger.gameObject.activeSelf);
             Assert.Equal(new Vector3(3, -2, -9), finger.transform.position);
