@@ -52,9 +52,11 @@ namespace Roles
             {
                 m_SkeletonAnimation.Initialize(false);
             }
-            // Handlers are added on every Start call; Init(int) may also call Start, which would
-            // subscribe them twice if the component is not found there.
+            // Init(int) may also call Start, so each handler is removed first to stay subscribed
+            // once.
+            m_SkeletonAnimation.state.Complete -= OnComplete;
             m_SkeletonAnimation.state.Complete += OnComplete;
+            m_SkeletonAnimation.state.Event -= OnEvent;
             m_SkeletonAnimation.state.Event += OnEvent;
 
             m_MeshRenderer = gameObject.GetComponent<MeshRenderer>();

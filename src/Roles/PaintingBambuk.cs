@@ -200,6 +200,7 @@ namespace Roles
                     if (Distance(mouseClickPositonPoint, mousePreviousClickPositonPoint) > m_Radius)
                     {
                         DrawRectangle(mouseClickPositonPoint, mousePreviousClickPositonPoint);
+                        texture.Apply();
                     }
                 }
             }
@@ -207,9 +208,9 @@ namespace Roles
 
         void OnMouseUp()
         {
-            // Clearing the previous point stops the next stroke from being joined to the end of
+            // Clearing the last point stops the next stroke from being joined to the end of
             // this one.
-            mousePreviousClickPositonPoint = null;
+            mouseClickPositonPoint = null;
         }
 
         void Paint()
@@ -260,8 +261,8 @@ namespace Roles
 
             if (startX < 0) { startX = 0; }
             if (startY < 0) { startY = 0; }
-            if (finishX > texture.width) { finishX = texture.width - 1; }
-            if (finishY > texture.height) { finishY = texture.height - 1; }
+            if (finishX > texture.width) { finishX = texture.width; }
+            if (finishY > texture.height) { finishY = texture.height; }
 
             for (int tmp_i = startX; tmp_i < finishX; tmp_i++)
             {
@@ -286,8 +287,8 @@ namespace Roles
 
             if (startX < 0) { startX = 0; }
             if (startY < 0) { startY = 0; }
-            if (finishX > texture.width) { finishX = texture.width - 1; }
-            if (finishY > texture.height) { finishY = texture.height - 1; }
+            if (finishX > texture.width) { finishX = texture.width; }
+            if (finishY > texture.height) { finishY = texture.height; }
 
             for (int tmp_i = startX; tmp_i < finishX; tmp_i++)
             {
@@ -299,7 +300,7 @@ namespace Roles
                         _color = m_ExampleTexture.GetPixel(tmp_i, tmp_j);
                         if (ChekColorOfPixel(_color) == true)
                         {
-                            if (texture.GetPixel(tmp_i, tmp_j).a < 1)
+                            if (texture.GetPixel(tmp_i, tmp_j).a == 0)
                             {
                                 texture.SetPixel(tmp_i, tmp_j, _color);
                                 currentResultPixels++;
@@ -401,13 +402,13 @@ namespace Roles
                 if (x_min < 0) { x_min = 0; }
 
                 x_max = FindMax(pointOfRect1.x, pointOfRect2.x, pointOfRect3.x, pointOfRect4.x) + 1;
-                if (x_max > texture.width) { x_max = texture.width - 1; }
+                if (x_max > texture.width) { x_max = texture.width; }
 
                 y_min = FindMin(pointOfRect1.y, pointOfRect2.y, pointOfRect3.y, pointOfRect4.y) - 1;
                 if (y_min < 0) { y_min = 0; }
 
                 y_max = FindMax(pointOfRect1.y, pointOfRect2.y, pointOfRect3.y, pointOfRect4.y) + 1;
-                if (y_max > texture.height) { y_max = texture.height - 1; }
+                if (y_max > texture.height) { y_max = texture.height; }
 
                 // The extreme left, right, top and bottom corners define the four edges of the
                 // rotated rectangle. A pixel is filled only when it lies below the left-top and
@@ -434,14 +435,14 @@ namespace Roles
                     for (int tmp_j = (int)y_min; tmp_j < (int)y_max; tmp_j++)
                     {
                         // Only hidden pixels with alpha > 0 are copied, and only if they are not
-                        // yet fully opaque in the canvas, so each pixel adds to the count at most
+                        // yet revealed in the canvas, so each pixel adds to the count at most
                         // once.
                         if (tmp_j <= tmp_i * k1 + b1 && tmp_j >= tmp_i * k2 + b2 && tmp_j >= tmp_i * k3 + b3 && tmp_j <= tmp_i * k4 + b4)
                         {
                             _color = m_ExampleTexture.GetPixel(tmp_i, tmp_j);
                             if (ChekColorOfPixel(_color) == true)
                             {
-                                if (texture.GetPixel(tmp_i, tmp_j).a < 1)
+                                if (texture.GetPixel(tmp_i, tmp_j).a == 0)
                                 {
                                     texture.SetPixel(tmp_i, tmp_j, _color);
                                     currentResultPixels++;
@@ -461,7 +462,7 @@ namespace Roles
                     if (x_min < 0) { x_min = 0; }
 
                     x_max = FindMax(from.x - m_Radius, to.x - m_Radius, from.x + m_Radius, to.x + m_Radius) - 1;
-                    if (x_max > texture.width) { x_max = texture.width - 1; }
+                    if (x_max > texture.width) { x_max = texture.width; }
                 }
                 else
                 {
@@ -469,7 +470,7 @@ namespace Roles
                     if (x_min < 0) { x_min = 0; }
 
                     x_max = FindMax(from.x, to.x, from.x, to.x) - 1;
-                    if (x_max > texture.width) { x_max = texture.width - 1; }
+                    if (x_max > texture.width) { x_max = texture.width; }
                 }
                 if (difY == 0)
                 {
@@ -477,7 +478,7 @@ namespace Roles
                     if (y_min < 0) { y_min = 0; }
 
                     y_max = FindMax(from.y - m_Radius, to.y - m_Radius, from.y + m_Radius, to.y + m_Radius) - 1;
-                    if (y_max > texture.height) { y_max = texture.height - 1; }
+                    if (y_max > texture.height) { y_max = texture.height; }
                 }
                 else
                 {
@@ -485,7 +486,7 @@ namespace Roles
                     if (y_min < 0) { y_min = 0; }
 
                     y_max = FindMax(from.y, to.y, from.y, to.y) - 1;
-                    if (y_max > texture.height) { y_max = texture.height - 1; }
+                    if (y_max > texture.height) { y_max = texture.height; }
                 }
 
                 for (int tmp_i = (int)x_min; tmp_i < (int)x_max; tmp_i++)
@@ -495,7 +496,7 @@ namespace Roles
                         _color = m_ExampleTexture.GetPixel(tmp_i, tmp_j);
                         if (ChekColorOfPixel(_color) == true)
                         {
-                            if (texture.GetPixel(tmp_i, tmp_j).a < 1)
+                            if (texture.GetPixel(tmp_i, tmp_j).a == 0)
                             {
                                 texture.SetPixel(tmp_i, tmp_j, _color);
                                 currentResultPixels++;
@@ -604,6 +605,10 @@ namespace Roles
                 }
             }
             texture.Apply();
+            if (m_SpriteRenderer.sprite != m_ExampleSprite)
+            {
+                Destroy(m_SpriteRenderer.sprite);
+            }
             m_SpriteRenderer.sprite = Sprite.Create(texture, new Rect(Vector2.zero, new Vector2(size.x, size.y)), new Vector2(0.5f, 0.5f));
         }
 
@@ -643,9 +648,9 @@ namespace Roles
                 startY -= end;
                
                 t.Apply();
-                // Stops as soon as a step reveals no visible pixel, for example when the target no
-                // longer moves down or the remaining rows are transparent.
-                if (count == 0) break;
+                // Stops once a step reveals no visible pixel and the target no longer moves down;
+                // transparent rows on the way do not stop it.
+                if (count == 0 && end <= 0) break;
             }
             
         }

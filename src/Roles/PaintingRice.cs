@@ -182,6 +182,7 @@ namespace Roles
                 if (mousePreviousClickPositonPoint != null && Distance(mouseClickPositonPoint, mousePreviousClickPositonPoint) > m_Radius)
                 {
                     DrawRectangle(mouseClickPositonPoint, mousePreviousClickPositonPoint);
+                    texture.Apply();
                 }
             }
         }
@@ -254,11 +255,11 @@ namespace Roles
             }
             if (finishX > texture.width) 
             {
-                finishX = texture.width - 1;
+                finishX = texture.width;
             }
             if (finishY > texture.height) 
             {
-                finishY = texture.height - 1;
+                finishY = texture.height;
             }
 
             for (int i = startX; i < finishX; i++)
@@ -291,8 +292,8 @@ namespace Roles
 
             if (startX < 0) { startX = 0; }
             if (startY < 0) { startY = 0; }
-            if (finishX > texture.width) { finishX = texture.width - 1; }
-            if (finishY > texture.height) { finishY = texture.height - 1; }
+            if (finishX > texture.width) { finishX = texture.width; }
+            if (finishY > texture.height) { finishY = texture.height; }
 
             for (int i = startX; i < finishX; i++)
             {
@@ -305,10 +306,8 @@ namespace Roles
                         if (ChekColorOfPixel(color))
                         {
                             // The alpha check keeps each pixel counted once toward
-                            // currentResultPixels, provided the source pixel is fully opaque; a
-                            // partly transparent source pixel stays below 1 after copying and is
-                            // counted again on each pass.
-                            if (texture.GetPixel(i, j).a < 1)
+                            // currentResultPixels, however transparent the source pixel is.
+                            if (texture.GetPixel(i, j).a == 0)
                             {
                                 texture.SetPixel(i, j, color);
                                 currentResultPixels++;
@@ -421,11 +420,11 @@ namespace Roles
                 int left = FindMin(p1.x, p2.x, p3.x, p4.x) - 1;
                 if(left < 0) { left = 0; }
                 int right = FindMax(p1.x, p2.x, p3.x, p4.x) + 1;
-                if(right > texture.width) { right = texture.width - 1; }
+                if(right > texture.width) { right = texture.width; }
                 int bot = FindMin(p1.y, p2.y, p3.y, p4.y) - 1;
                 if(bot < 0) { bot = 0; }
                 int top = FindMax(p1.y, p2.y, p3.y, p4.y) + 1;
-                if(top > texture.height) { top = texture.height - 1; }
+                if(top > texture.height) { top = texture.height; }
 
                 Point l = Left(ppp);
                 Point r = Right(ppp);
@@ -453,7 +452,7 @@ namespace Roles
 
                             if (ChekColorOfPixel(_color))
                             {
-                                if (texture.GetPixel(i, j).a < 1)
+                                if (texture.GetPixel(i, j).a == 0)
                                 {
                                     texture.SetPixel(i, j, _color);
                                     currentResultPixels++;
@@ -474,14 +473,14 @@ namespace Roles
                     left = FindMin(from.x - m_Radius, to.x - m_Radius, from.x + m_Radius, to.x + m_Radius) + 1;
                     if(left < 0) { left = 0; }
                     right = FindMax(from.x - m_Radius, to.x - m_Radius, from.x + m_Radius, to.x + m_Radius) - 1;
-                    if(right > texture.width) { right = texture.width - 1; }
+                    if(right > texture.width) { right = texture.width; }
                 }
                 else
                 {
                     left = FindMin(from.x, to.x, from.x, to.x) + 1;
                     if(left < 0) { left = 0; }
                     right = FindMax(from.x, to.x, from.x, to.x) - 1;
-                    if(right > texture.width) { right = texture.width - 1; }
+                    if(right > texture.width) { right = texture.width; }
                 }
 
                 if (dY == 0)
@@ -489,14 +488,14 @@ namespace Roles
                     bot = FindMin(from.y - m_Radius, to.y - m_Radius, from.y + m_Radius, to.y + m_Radius) + 1;
                     if(bot < 0) { bot = 0; }
                     top = FindMax(from.y - m_Radius, to.y - m_Radius, from.y + m_Radius, to.y + m_Radius) - 1;
-                    if(top > texture.height) { top = texture.height - 1; }
+                    if(top > texture.height) { top = texture.height; }
                 }
                 else
                 {
                     bot = FindMin(from.y, to.y, from.y, to.y) + 1;
                     if(bot < 0) { bot = 0; }
                     top = FindMax(from.y, to.y, from.y, to.y) - 1;
-                    if(top > texture.height) { top = texture.height - 1; }
+                    if(top > texture.height) { top = texture.height; }
                 }
 
                 for (int i = left; i < right; i++)
@@ -507,7 +506,7 @@ namespace Roles
 
                         if (ChekColorOfPixel(_color))
                         {
-                            if (texture.GetPixel(i, j).a < 1)
+                            if (texture.GetPixel(i, j).a == 0)
                             {
                                 texture.SetPixel(i, j, _color);
                                 currentResultPixels++;
@@ -672,6 +671,10 @@ namespace Roles
 
             texture.Apply();
 
+            if (m_SpriteRenderer.sprite != m_ExampleSprite)
+            {
+                Destroy(m_SpriteRenderer.sprite);
+            }
             m_SpriteRenderer.sprite = Sprite.Create(texture,
                                                         new Rect(Vector2.zero, new Vector2(size.x, size.y)),
                                                         new Vector2(0.5f, 0.5f));

@@ -196,6 +196,15 @@ namespace Roles
             m_Rice2.transform.position = m_StartPositionRice2;
             m_Rice3.transform.position = m_StartPositionRice3;
 
+            // The slots tinted brown in MoveRice get their setup colours back.
+            foreach (SkeletonAnimation rice in new[] { m_Rice1, m_Rice2, m_Rice3 })
+            {
+                foreach (var slot in rice.Skeleton.slots)
+                {
+                    slot.SetToSetupPose();
+                }
+            }
+
             m_Rice1.GetComponent<Renderer>().material.shader = m_StartShader;
             m_Rice2.GetComponent<Renderer>().material.shader = m_StartShader;
             m_Rice3.GetComponent<Renderer>().material.shader = m_StartShader;

@@ -90,13 +90,13 @@ namespace Roles
             transform.localRotation = Quaternion.Euler(Vector3.zero);
             if (transform.parent != null)
             {
-                width = m_SpriteRenderer.bounds.size.x * transform.localScale.x * transform.parent.localScale.x;
-                height = m_SpriteRenderer.bounds.size.y * transform.localScale.y * transform.parent.localScale.y;
+                width = m_SpriteRenderer.sprite.bounds.size.x * transform.localScale.x * transform.parent.localScale.x;
+                height = m_SpriteRenderer.sprite.bounds.size.y * transform.localScale.y * transform.parent.localScale.y;
             }
             else
             {
-                width = m_SpriteRenderer.bounds.size.x * transform.localScale.x;
-                height = m_SpriteRenderer.bounds.size.y * transform.localScale.y;
+                width = m_SpriteRenderer.sprite.bounds.size.x * transform.localScale.x;
+                height = m_SpriteRenderer.sprite.bounds.size.y * transform.localScale.y;
             }
             // After the copy, every pixel is cleared, so the sprite starts fully invisible and
             // only Painting reveals it.

@@ -296,6 +296,8 @@ namespace Roles
                                 // filling.
                                 DOVirtual.DelayedCall(0.25f, () =>
                                 {
+                                    // Released or moved off the plate in the meantime.
+                                    if (!isSauce) { return; }
                                     m_Particle.gameObject.SetActive(true);
                                     AudioController.PlaySound("fx-16", AudioController.StreamGroup.FX, 1, true);
                                     m_Particle.Play();

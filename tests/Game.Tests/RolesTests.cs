@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Alrelix;
+using Roles;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +62,33 @@ namespace Game.Tests
             Plate(play, 7, 8);
             Assert.Equal(2, Count(play, "sound hp-12"));
             Assert.Equal("Roles", play.Scene);
+        }
+
+        [Fact]
+        public void InGameModeRiceSpreadOverOneSpotOfTheSoftEdgedSheetDoesNotFinishIt()
+        {
+            using Play play = Play.AtStage(12);
+            play.Run("scene Roles", "wait 4", "click Pan", "wait 7");
+            // Up to the rice that the van spreads on the nori.
+            play.Run(Round.Take(Array.IndexOf(Round, "click RiceInPlate") + 2).ToArray());
+            DataScript.Instance.GameMode = true;
+            int finished = 0;
+            Action onFinished = () => finished++;
+            PaintingRice.OnFinished += onFinished;
+            try
+            {
+                // The placeholder sheet's pixels are partly transparent, as a soft sprite edge is.
+                PaintingRice rice = GameObject.Find("RiceOnNori").GetComponent<PaintingRice>();
+                GameObject spoon = new GameObject("Spoon");
+                spoon.transform.position = rice.transform.position;
+                rice.AutoDraw(spoon, 0);
+                play.Run("wait 15");
+                Assert.Equal(0, finished);
+            }
+            finally
+            {
+                PaintingRice.OnFinished -= onFinished;
+            }
         }
 
         [Fact]
