@@ -47,7 +47,7 @@ namespace House
         int index;
         bool f;
         bool isJiVeerMove;
-        SpriteRenderer sp;
+        SpriteRenderer spriteRenderer;
         Coroutine coroutine;
         // Start is called before the first frame update
         void Start()
@@ -171,9 +171,9 @@ namespace House
             }
         }
 
-        void Action(int stage)
+        void Action(int step)
         {
-            switch (stage)
+            switch (step)
             {
                 case 0:
                     // Ji's run and the father's first line start together; the line waits 1 second
@@ -315,7 +315,7 @@ namespace House
 
                     }
                     // The pulse started in step 9 is stopped first, so one pulse runs.
-                    sp.DOKill();
+                    spriteRenderer.DOKill();
                     DoColor(0.5f, true);
                     coroutine = StartCoroutine(Change(slot2));
                     AudioController.PlaySound("n-6", AudioController.StreamGroup.FX, 1, false, 1);
@@ -329,10 +329,10 @@ namespace House
                     m_MotherJosi.state.SetAnimation(0, "Take1", false);
                     // Queued to start once Take1 ends, with no extra delay.
                     m_MotherJosi.state.AddAnimation(0, "Idle2", true, 0);
-                    var spriteRerenderer = m_Fans[1].gameObject.GetComponent<SpriteRenderer>();
-                    spriteRerenderer.enabled = true;
+                    var fanRenderer = m_Fans[1].gameObject.GetComponent<SpriteRenderer>();
+                    fanRenderer.enabled = true;
                     // Raised so the fan draws in front of the mother while it flies to her.
-                    spriteRerenderer.sortingOrder = 13;
+                    fanRenderer.sortingOrder = 13;
                     m_Fans[1].transform.SetParent(m_MotherJosi.transform);
                     m_Fans[1].transform.DORotate(m_MotherVeerPosition.rotation.eulerAngles, timeEventMother, RotateMode.Fast).SetId(Instance.GetID());
                     m_Fans[1].transform.DOScaleX(m_MotherVeerPosition.localScale.x, timeEventMother).SetId(Instance.GetID());
@@ -381,17 +381,17 @@ namespace House
         /// </summary>
         private void DoColor(float time, bool direction)
         {
-            if (sp == null)
+            if (spriteRenderer == null)
             {
-                sp = this.gameObject.GetComponent<SpriteRenderer>();
+                spriteRenderer = this.gameObject.GetComponent<SpriteRenderer>();
             }
             if (direction)
             {
-                sp.DOColor(Color.white, time).OnComplete(() => DoColor(time, !direction)).SetId(Instance.GetID());
+                spriteRenderer.DOColor(Color.white, time).OnComplete(() => DoColor(time, !direction)).SetId(Instance.GetID());
             }
             else
             {
-                sp.DOColor(Color.clear, time).OnComplete(() => DoColor(time, !direction)).SetId(Instance.GetID());
+                spriteRenderer.DOColor(Color.clear, time).OnComplete(() => DoColor(time, !direction)).SetId(Instance.GetID());
             }
             
         }
@@ -401,13 +401,13 @@ namespace House
         /// </summary>
         IEnumerator Change(Slot slot)
         {
-            if (sp == null)
+            if (spriteRenderer == null)
             {
-                sp = this.gameObject.GetComponent<SpriteRenderer>();
+                spriteRenderer = this.gameObject.GetComponent<SpriteRenderer>();
             }
             while (true)
             {
-                slot.SetColor(sp.color);
+                slot.SetColor(spriteRenderer.color);
                 
                 // Copies after rendering each frame so the slot matches the sprite's current
                 // tweened colour.
