@@ -44,14 +44,14 @@ namespace MakeFan
 
                     if (!isGood)
                     {
-                        int num = Random.Range(0, sounds.Length);
+                        int soundIndex = Random.Range(0, sounds.Length);
 
-                        AudioController.PlaySound(sounds[num]);
+                        AudioController.PlaySound(sounds[soundIndex]);
 
                         isActive = false;
                         // Taps resume 0.1 seconds after the chosen sound's length, so a new error
                         // sound cannot overlap the last.
-                        DOVirtual.DelayedCall(LanguageAudio.GetSoundByName(sounds[num]).length + 0.1f, () =>
+                        DOVirtual.DelayedCall(LanguageAudio.GetSoundByName(sounds[soundIndex]).length + 0.1f, () =>
                         {
                             isActive = true;
                         }).SetId(MakeFanController.Instance.GetID());

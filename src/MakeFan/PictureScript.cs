@@ -384,15 +384,15 @@ namespace MakeFan
             });
         }
         /// <summary>
-        /// isProperties is true only for the first swipe, which also cuts off the hp-6 and hp-7
+        /// stopInstructions is true only for the first swipe, which also cuts off the hp-6 and hp-7
         /// instructions if they are still playing.
         /// </summary>
-        void Swipe(bool isProperties, string animation)
+        void Swipe(bool stopInstructions, string animation)
         {
             isActive = false;
             // Clearing isDown stops further drag frames from starting the same swipe twice.
             isDown = false;
-            if(isProperties)
+            if(stopInstructions)
             {
                 AudioController.StopSound("hp-6");
                 AudioController.StopSound("hp-7");
