@@ -78,13 +78,11 @@ namespace MakeFan
         private float CalculateAngle()
         {
             float deltaY = target.y - transform.position.y;
-            float deltaX = Vector2.Distance(transform.position, target);
+            float distance = Vector2.Distance(transform.position, target);
 
-            if(deltaX != 0)
+            if(distance != 0)
             {
-                float angle = Mathf.Asin(deltaY / deltaX) * Mathf.Rad2Deg;
-
-                return angle;
+                return Mathf.Asin(deltaY / distance) * Mathf.Rad2Deg;
             }
             else return 0;
 

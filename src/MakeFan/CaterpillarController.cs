@@ -85,13 +85,11 @@ namespace MakeFan
         {
             // Zero distance returns 0 so the division below never divides by zero.
             float deltaY = m_TargetPosition.position.y - transform.position.y;
-            float deltaX = Vector2.Distance(transform.position, m_TargetPosition.position);
+            float distance = Vector2.Distance(transform.position, m_TargetPosition.position);
 
-            if (deltaX != 0)
+            if (distance != 0)
             {
-                float angle = Mathf.Asin(deltaY / deltaX) * Mathf.Rad2Deg;
-
-                return angle;
+                return Mathf.Asin(deltaY / distance) * Mathf.Rad2Deg;
             }
             else return 0;
 
