@@ -251,11 +251,11 @@ namespace MakeFan
                     break;
                 case Stage.Father_Talking:
                     m_FatherLeo.skeleton.SetAttachment("HandR", "HandR");
-                    Vector2 point = m_FatherLeo.transform.position;
-                    point.x -= 1.2f;
+                    Vector2 walkBackPosition = m_FatherLeo.transform.position;
+                    walkBackPosition.x -= 1.2f;
                     m_FatherHand.gameObject.SetActive(false);
                     m_FatherLeo.state.SetAnimation(0, "WalkBack", true);
-                    m_FatherLeo.transform.DOMove(point, 0.65f).SetId(Instance.GetID()).OnComplete(() =>
+                    m_FatherLeo.transform.DOMove(walkBackPosition, 0.65f).SetId(Instance.GetID()).OnComplete(() =>
                     {
                         m_FatherLeo.state.SetAnimation(0, "Idle", false);
                         m_FatherLeo.state.SetAnimation(1, "Mouth", true);
@@ -318,15 +318,15 @@ namespace MakeFan
                     break;
                 case Stage.Peppa_MoveToTable:
                     m_Peppa.state.SetAnimation(0, "Walk", true);
-                    Vector2 point2 = m_Peppa.transform.position;
-                    point2.x -= 2.7f;
-                    m_Peppa.transform.DOMove(point2, 1.5f).SetId(Instance.GetID()).OnComplete(() =>
+                    Vector2 tablePosition = m_Peppa.transform.position;
+                    tablePosition.x -= 2.7f;
+                    m_Peppa.transform.DOMove(tablePosition, 1.5f).SetId(Instance.GetID()).OnComplete(() =>
                     {
                         Action(Stage.Peppa_TakePaper);
                     });
                     break;
                 case Stage.Peppa_TakePaper:
-                    var numbers = new List<int>();
+                    var usedSkins = new List<int>();
                     for (int i = 0; i < m_Veers.Length; i++)
                     {
                         // A fan skeleton whose object has never been active may not be initialized
@@ -339,13 +339,13 @@ namespace MakeFan
                         // Picks a distinct skin name from 1 to 6 for each fan; Random.Range with
                         // ints excludes the upper bound, so 7 never comes up. The retry loop only
                         // ends if there are at most six fans; a seventh would loop forever.
-                        int number = Random.Range(1, 7);
-                        while (numbers.Contains(number))
+                        int skinNumber = Random.Range(1, 7);
+                        while (usedSkins.Contains(skinNumber))
                         {
-                            number = Random.Range(1, 7);
+                            skinNumber = Random.Range(1, 7);
                         }
-                        numbers.Add(number);
-                        m_Veers[i].skeleton.SetSkin(number.ToString());
+                        usedSkins.Add(skinNumber);
+                        m_Veers[i].skeleton.SetSkin(skinNumber.ToString());
                     }
                     AudioController.PlaySound("fx-6");
                     m_PeppaHand.gameObject.SetActive(true);
@@ -364,10 +364,10 @@ namespace MakeFan
                     break;
                 case Stage.Father_ComeBack:
                     m_FatherLeo.state.SetAnimation(0, "Walk", true);
-                    Vector2 point3 = m_Peppa.transform.position;
-                    point3.x += 3.5f;
+                    Vector2 comeBackPosition = m_Peppa.transform.position;
+                    comeBackPosition.x += 3.5f;
                     m_FatherLeo.skeleton.flipX = true;
-                    m_FatherLeo.transform.DOMove(point3, 3f).SetId(Instance.GetID()).OnComplete(() =>
+                    m_FatherLeo.transform.DOMove(comeBackPosition, 3f).SetId(Instance.GetID()).OnComplete(() =>
                     {
                         Action(Stage.Peppa_VeerForGrendmother);
                     });
@@ -518,21 +518,21 @@ namespace MakeFan
                     // sheets, sheet 0 might take position 2, sheet 1 position 0, sheet 2 position
                     // 1.
                     var oldPositions = new Vector2[ListOfPaperSheet.Length];
-                    var currentList = new List<int>();
+                    var unusedPositions = new List<int>();
                     // The positions are copied before any Init runs, so moving one sheet cannot
                     // change the positions the later sheets read.
                     for (int i = 0; i < ListOfPaperSheet.Length; i++)
                     {
                         oldPositions[i] = ListOfPaperSheet[i].transform.position;
-                        currentList.Add(i);
+                        unusedPositions.Add(i);
                     }
 
-                    int random = 0;
+                    int randomIndex = 0;
                     for (int i = 0; i < ListOfPaperSheet.Length; i++)
                     {
-                        random = Random.Range(0, currentList.Count);
-                        ListOfPaperSheet[i].Init(oldPositions[currentList[random]], i);
-                        currentList.RemoveAt(random);
+                        randomIndex = Random.Range(0, unusedPositions.Count);
+                        ListOfPaperSheet[i].Init(oldPositions[unusedPositions[randomIndex]], i);
+                        unusedPositions.RemoveAt(randomIndex);
                     }
                 }, true).SetId(Instance.GetID());
                 for (int i = 0; i < ListOfPaperSheet.Length; i++)
