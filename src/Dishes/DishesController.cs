@@ -87,12 +87,12 @@ namespace Dishes
 
             // The candidate dish indices. Random.Range with ints excludes the upper bound, so
             // Range(0, 3) picks position 0, 1 or 2 with equal chance.
-            List<int> l_NumList = new List<int>();
-            l_NumList.Add(2);
-            l_NumList.Add(4);
-            l_NumList.Add(10);
+            List<int> l_DishTypes = new List<int>();
+            l_DishTypes.Add(2);
+            l_DishTypes.Add(4);
+            l_DishTypes.Add(10);
 
-            m_RandomType = l_NumList[UnityEngine.Random.Range(0, l_NumList.Count)];
+            m_RandomType = l_DishTypes[UnityEngine.Random.Range(0, l_DishTypes.Count)];
 
             Action(Stage.Action1);
         }
@@ -268,11 +268,11 @@ namespace Dishes
         /// Compares the picked dish index with the wanted one and stores the object only on a
         /// match.
         /// </summary>
-        public void ChekDishes(int index, GameObject obj)
+        public void ChekDishes(int index, GameObject dish)
         {
             if (m_RandomType == index)
             {
-                m_SelectedDishes = obj;
+                m_SelectedDishes = dish;
                 Action(Stage.Action7);
             }
             else
