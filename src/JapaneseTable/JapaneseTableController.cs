@@ -744,8 +744,7 @@ namespace JapaneseTable
                 case Stage.Action33:
                     Utils.SetAnimationAtRandomFrame(m_FatherLeo.state, 0, "Idle", true);
                     Utils.SetAnimationAtRandomFrame(m_Peppa.state, 0, "Idle", true);
-                    float time = 1;
-                    m_TableInTrolley.transform.DORotate(Vector3.zero, time).SetId(Instance.GetID());
+                    m_TableInTrolley.transform.DORotate(Vector3.zero, 1).SetId(Instance.GetID());
 
                     break;
                 case Stage.Action34:
