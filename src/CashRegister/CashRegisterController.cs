@@ -210,10 +210,10 @@ namespace CashRegister
                 case Stage.Action3:
                     {
                         m_CurrentProduct.transform.DORotate(Vector3.zero, 0.6f).SetId(GetID());
-                        Vector3 vector3 = m_ProductFirstPosition.position;
-                        vector3.x += biasX;
-                        vector3.y += biasY;
-                        m_CurrentProduct.transform.DOMove(vector3, 0.6f).SetId(GetID())
+                        Vector3 target = m_ProductFirstPosition.position;
+                        target.x += biasX;
+                        target.y += biasY;
+                        m_CurrentProduct.transform.DOMove(target, 0.6f).SetId(GetID())
                             .OnComplete(delegate { Action(Stage.Action4); });
                     }
                     break;
@@ -223,10 +223,10 @@ namespace CashRegister
                         // when it drops into the bag, so it shows behind the bag's front.
                         m_CurrentProduct.SetOrder(13);
                         m_LentaScript.Play();
-                        Vector3 vector3 = m_ProductSecondPosition.position;
-                        vector3.x += biasX;
-                        vector3.y += biasY;
-                        m_CurrentProduct.transform.DOMove(vector3, 1f).SetId(GetID()).SetEase(Ease.Linear)
+                        Vector3 target = m_ProductSecondPosition.position;
+                        target.x += biasX;
+                        target.y += biasY;
+                        m_CurrentProduct.transform.DOMove(target, 1f).SetId(GetID()).SetEase(Ease.Linear)
                             .OnComplete(delegate { Action(Stage.Action5); });
                     }
                     break;
@@ -269,14 +269,14 @@ namespace CashRegister
                     break;
                 case Stage.Action8:
                     {
-                        Vector3 vector3 = m_Package.transform.position;
-                        vector3.y += 0.5f;
+                        Vector3 target = m_Package.transform.position;
+                        target.y += 0.5f;
 
                         m_CurrentProduct.transform.DORotate(new Vector3(0f, 45f, 0f), 0.2f).SetId(GetID());
                         // The tween shrinks the item to 80% of its current X scale, applied evenly
                         // on all axes. This assumes the item was scaled evenly to begin with.
                         m_CurrentProduct.transform.DOScale(m_CurrentProduct.transform.localScale.x * 0.8f, 0.2f).SetId(GetID());
-                        m_CurrentProduct.transform.DOMove(vector3, 0.3f).SetId(GetID()).OnComplete(delegate
+                        m_CurrentProduct.transform.DOMove(target, 0.3f).SetId(GetID()).OnComplete(delegate
                         {
                             Action(Stage.Action9);
                         });
@@ -285,10 +285,10 @@ namespace CashRegister
                 case Stage.Action9:
                     {
                         AudioController.PlaySound("fx-2", AudioController.StreamGroup.FX, 1f);
-                        Vector3 vector3 = m_PackageStartPosition;
-                        vector3.y -= 0.5f;
+                        Vector3 target = m_PackageStartPosition;
+                        target.y -= 0.5f;
                         m_CurrentProduct.SetOrder(4);
-                        m_CurrentProduct.transform.DOMove(vector3, 0.2f).SetId(GetID()).OnComplete(delegate
+                        m_CurrentProduct.transform.DOMove(target, 0.2f).SetId(GetID()).OnComplete(delegate
                         {
                             Action(Stage.Action10);
                         });
@@ -517,10 +517,10 @@ namespace CashRegister
             });
         }
 
-        private void SimulateTransition(TweenCallback tween)
+        private void SimulateTransition(TweenCallback covered)
         {
             m_Dialog.SetActive(false);
-            SceneLoader.Instance.SimulateTransition(tween);
+            SceneLoader.Instance.SimulateTransition(covered);
         }
 
         private void Activate()
