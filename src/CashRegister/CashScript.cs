@@ -93,15 +93,15 @@ namespace CashRegister
             // Greedy split over the denominations, largest first; m_MoneySprite must be ordered to
             // match this array. Example: change 38 gives 20, 10, 5, 2, 1.
             list = new List<OddMoneyScript>();
-            int c = 0;
+            int pieces = 0;
             int[] moneys = { 50, 20, 10, 5, 2, 1 };
             int j = 0;
 
             // Terminates because the last denomination is 1, so any remainder is used up by j = 5.
             while (oddMoney != 0)
             {
-                c = oddMoney / moneys[j];
-                for (int i = 0; i < c; i++)
+                pieces = oddMoney / moneys[j];
+                for (int i = 0; i < pieces; i++)
                 {
                     OddMoneyScript money = Instantiate(m_Sample, transform).GetComponent<OddMoneyScript>();
                     Vector3 position = m_Purse.position;
@@ -113,7 +113,7 @@ namespace CashRegister
                     list.Add(money);
                 }
 
-                oddMoney -= c * moneys[j];
+                oddMoney -= pieces * moneys[j];
                 j++;
             }
 
