@@ -352,20 +352,20 @@ namespace BuyingFlowers
 
         IEnumerator GoodFlower(GameObject flower)
         {
-            Vector2 m_MovePosition;
+            Vector2 movePosition;
             for (int i = 0; i < m_FlowerScripts.Length; i++)
             {
                 m_FlowerScripts[i].Disable();
             }
-            m_MovePosition = m_FlowerPosition.position;
+            movePosition = m_FlowerPosition.position;
             flower.transform.SetParent(m_FlowerPosition);
             // Each placed flower renders above the previous one: 21, 22 and so on.
             flower.transform.Find("1").GetComponent<SpriteRenderer>().sortingOrder = ++orderFlower;
             flower.transform.DORotate(new Vector3(0, 0, Random.Range(-10f, 10f)), timeReachingEvent).SetId(BuyingFlowersController.Instance.GetID());
             // A random horizontal offset of up to ±0.1 keeps stacked flowers from lining up
             // exactly.
-            m_MovePosition.x = m_MovePosition.x + (Random.value - 0.5f) / 5;
-            flower.transform.DOMove(m_MovePosition, timeReachingEvent).SetId(BuyingFlowersController.Instance.GetID()).SetEase(Ease.Linear);
+            movePosition.x = movePosition.x + (Random.value - 0.5f) / 5;
+            flower.transform.DOMove(movePosition, timeReachingEvent).SetId(BuyingFlowersController.Instance.GetID()).SetEase(Ease.Linear);
             m_Peppa.state.SetAnimation(0, "Reaching", false);
             m_HandPeppa.state.SetAnimation(0, "Reaching", false);
 
