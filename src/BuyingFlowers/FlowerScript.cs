@@ -18,10 +18,10 @@ namespace BuyingFlowers
         void Awake()
         {
             m_SpriteRenderer = gameObject.GetComponent<SpriteRenderer>();
-            string name = m_SpriteRenderer.sprite.name;
+            string spriteName = m_SpriteRenderer.sprite.name;
             // ID comes from the sprite name's last two characters with '_' trimmed, so "x_7" gives
             // 7 and "x12" gives 12; other endings throw.
-            ID = System.Convert.ToInt32(name.Substring(name.Length - 2).Trim(new char[] { '_' }));
+            ID = System.Convert.ToInt32(spriteName.Substring(spriteName.Length - 2).Trim(new char[] { '_' }));
             m_Flowers = new GameObject[5];
             // Children are collected until the first missing number; slots after that stay null.
             for (int i = 1; i <= m_Flowers.Length; i++)
