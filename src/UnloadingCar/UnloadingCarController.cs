@@ -80,7 +80,7 @@ public class UnloadingCarController : BaseSceneController
 		}
 	}
 
-	public void Item(int index, GameObject obj)
+	public void Item(int index, GameObject good)
 	{
 		// Before the table is set, any index other than 0 is ignored.
 		if(!isTable)
@@ -92,13 +92,13 @@ public class UnloadingCarController : BaseSceneController
 				// must match one to one.
 				count++;
 				AudioController.PlaySound("fx-1", AudioController.StreamGroup.FX);
-				obj.transform.DOMove(m_ItemPosition[index].position, 1f).OnComplete(() =>
+				good.transform.DOMove(m_ItemPosition[index].position, 1f).OnComplete(() =>
 				{
 					m_FatherLeo.state.SetAnimation(0, "Put1", false);
-					obj.transform.SetParent(m_ItemPosition[index].transform);
+					good.transform.SetParent(m_ItemPosition[index].transform);
 				}).SetId(Instance.GetID());
 				m_Goods[index].Disable();
-				obj.transform.DORotate(new Vector3(0f, 0f, 360f), 1f, RotateMode.FastBeyond360).SetId(Instance.GetID());
+				good.transform.DORotate(new Vector3(0f, 0f, 360f), 1f, RotateMode.FastBeyond360).SetId(Instance.GetID());
 				for(int i = 1; i < m_Goods.Length; i++)
 				{
 					m_Goods[i].Activate();
@@ -109,9 +109,9 @@ public class UnloadingCarController : BaseSceneController
 		else
 		{
 			AudioController.PlaySound("fx-1", AudioController.StreamGroup.FX);
-			obj.transform.DOMove(m_ItemPosition[index].position, 1f).OnComplete(() =>
+			good.transform.DOMove(m_ItemPosition[index].position, 1f).OnComplete(() =>
 			{
-				StartCoroutine(MoveToTarget(obj.transform, m_ItemPosition[index]));
+				StartCoroutine(MoveToTarget(good.transform, m_ItemPosition[index]));
 				if(index == 1)
 				{
 					m_FatherLeo.state.SetAnimation(0, "Put1", false);
@@ -123,9 +123,9 @@ public class UnloadingCarController : BaseSceneController
 				else
 				{
 					m_FatherLeo.state.SetAnimation(0, "Put3", false);
-					obj.GetComponent<SpriteRenderer>().sortingOrder = 1;
+					good.GetComponent<SpriteRenderer>().sortingOrder = 1;
 				}
-				obj.transform.SetParent(m_ItemPosition[index].transform);
+				good.transform.SetParent(m_ItemPosition[index].transform);
 				count++;
 
 				if(count == m_ItemPosition.Length)
@@ -142,13 +142,13 @@ public class UnloadingCarController : BaseSceneController
 		}
 	}
 
-	IEnumerator MoveToTarget(Transform obj, Transform target)
+	IEnumerator MoveToTarget(Transform item, Transform target)
 	{
 		// The distance is measured in 2D, so z is ignored; the object moves 1 unit per second
 		// until it is within 0.1.
-		while(Vector2.Distance(obj.transform.position, target.transform.position) > 0.1f)
+		while(Vector2.Distance(item.transform.position, target.transform.position) > 0.1f)
 		{
-			obj.position = Vector2.MoveTowards(obj.position, target.position, 1 * Time.deltaTime);
+			item.position = Vector2.MoveTowards(item.position, target.position, 1 * Time.deltaTime);
 			yield return new WaitForEndOfFrame();
 		}
 	}
