@@ -90,13 +90,13 @@ namespace Dragon {
         /// The panel updates at once, but the piece is counted only after the 0.3s move ends. The
         /// finish check therefore runs once the last piece has arrived.
         /// </summary>
-        public void MoveToPosition(int index, Transform obj)
+        public void MoveToPosition(int index, Transform element)
         {
             m_TopPanel.Change(index);
-            obj.DOMove(m_DragonSpriteRenderer[index].transform.position, 0.3f).SetId(GetID()).OnComplete(delegate
+            element.DOMove(m_DragonSpriteRenderer[index].transform.position, 0.3f).SetId(GetID()).OnComplete(delegate
             {
                 count++;
-                obj.gameObject.SetActive(false);
+                element.gameObject.SetActive(false);
                 m_DragonSpriteRenderer[index].gameObject.SetActive(true);
                 AudioController.PlaySound("fx-5", AudioController.StreamGroup.FX, 1, false, 1);
                 if (count == m_DragonSpriteRenderer.Length)

@@ -46,22 +46,22 @@ namespace Dragon
         List<Vector3> m_ContentPositionsList;
         private void Init()
         {
-            List<int> newList = new List<int>();
+            List<int> freeSpriteIndexes = new List<int>();
             m_ContentList = new List<ElementScript>();
             m_ContentPositionsList = new List<Vector3>();
             for (int i = 0; i < m_Content.Length; i++)
             {
-                newList.Add(i);
+                freeSpriteIndexes.Add(i);
             }
             int id;
             // Shuffle without repeats: each slot takes a random remaining sprite index, so every
             // sprite is used once.
             for (int i = 0; i < m_Content.Length; i++)
             {
-                id = Random.Range(0, newList.Count);
-                m_Content[i].SetSprite(m_Sprites[newList[id]], newList[id]);
+                id = Random.Range(0, freeSpriteIndexes.Count);
+                m_Content[i].SetSprite(m_Sprites[freeSpriteIndexes[id]], freeSpriteIndexes[id]);
                 m_ContentList.Add(m_Content[i]);
-                newList.RemoveAt(id);
+                freeSpriteIndexes.RemoveAt(id);
             }
 
             for (int i = 0; i < m_ContentPositions.Length; i++)
@@ -118,28 +118,28 @@ namespace Dragon
             if (m_ContentList.Count > 4)
             {
                 // Defaults to the last item when no element has this ID.
-                int i = m_ContentList.Count - 1;
+                int removedIndex = m_ContentList.Count - 1;
                 for (int j = 0; j < m_ContentList.Count; j++)
                 {
                     if (m_ContentList[j].GetID() == id)
                     {
-                        i = j;
+                        removedIndex = j;
                         break;
                     }
                 }
 
                 // Items after the removed one each slide one slot left to close the gap.
-                for (int j = i + 1; j < m_ContentList.Count; j++)
+                for (int j = removedIndex + 1; j < m_ContentList.Count; j++)
                 {
                     m_ContentList[j].Change();
                 }
 
-                Debug.Log(i);
+                Debug.Log(removedIndex);
                 
                 // Near the end of the list, step back so the view does not go past the last item.
                 // Example: with 8 items, removing index 5 or later scrolls back.
-                if(i > m_ContentList.Count - 4) { Prev(); }
-                m_ContentList.RemoveAt(i);
+                if(removedIndex > m_ContentList.Count - 4) { Prev(); }
+                m_ContentList.RemoveAt(removedIndex);
                 // One scroll position is dropped for each removed item, keeping the position count
                 // matched to the remaining items.
                 m_ContentPositionsList.RemoveAt(m_ContentPositionsList.Count - 1);
