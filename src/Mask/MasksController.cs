@@ -67,24 +67,24 @@ namespace Mask
 
             // Character 3 always goes first; the rest follow in a shuffled order.
             m_CharacterOrder.Add(3);
-            List<int> tmp = new List<int>();
+            List<int> rest = new List<int>();
             for (int i = 0; i < m_Characters.Length; i++)
             {
                 if (!m_CharacterOrder.Contains(i))
                 {
-                    tmp.Add(i);
+                    rest.Add(i);
                 }
             }
 
-            int count = tmp.Count;
+            int count = rest.Count;
             int index;
-            // Draw-without-replacement shuffle: with 5 characters, tmp holds 0,1,2,4 and each pass
+            // Draw-without-replacement shuffle: with 5 characters, rest holds 0,1,2,4 and each pass
             // moves one random entry into the order.
             for (int i = 0; i < count; i++)
             {
-                index = UnityEngine.Random.Range(0, tmp.Count);
-                m_CharacterOrder.Add(tmp[index]);
-                tmp.RemoveAt(index);
+                index = UnityEngine.Random.Range(0, rest.Count);
+                m_CharacterOrder.Add(rest[index]);
+                rest.RemoveAt(index);
             }
 
             m_IndexCurrentCharacter = 0;
