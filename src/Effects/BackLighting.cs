@@ -148,16 +148,16 @@ namespace Effects
             texture.Apply();
             result = new Texture2D(texture.width, texture.height);
             result.SetPixels(texture.GetPixels());
-            Color border;
+            Color fillMarker;
             // The flood-fill marker has to differ from m_Color, or the last pass could not tell
             // filled background apart from the silhouette.
             if (m_Color == Color.black)
             {
-                border = Color.white;
+                fillMarker = Color.white;
             }
             else
             {
-                border = Color.black;
+                fillMarker = Color.black;
             }
             // Breadth-first flood fill from corner (0,0) over transparent pixels. Because of the
             // padding, that corner is always empty when m_Border > 0. Each pixel is marked before
@@ -166,7 +166,7 @@ namespace Effects
             List<Point> notCheked = new List<Point>();
             Point currentPoint = new Point(0,0);
             notCheked.Add(currentPoint);
-            texture.SetPixel(0, 0, border);
+            texture.SetPixel(0, 0, fillMarker);
             while(notCheked.Count > 0)
             {
                 currentPoint = notCheked[0];
@@ -174,7 +174,7 @@ namespace Effects
                 {
                     if (texture.GetPixel(currentPoint.x - 1, currentPoint.y).a == 0)
                     {
-                        texture.SetPixel(currentPoint.x - 1, currentPoint.y, border);
+                        texture.SetPixel(currentPoint.x - 1, currentPoint.y, fillMarker);
                         notCheked.Add(new Point(currentPoint.x - 1, currentPoint.y));
                     }
                 }
@@ -182,7 +182,7 @@ namespace Effects
                 {
                     if (texture.GetPixel(currentPoint.x+1, currentPoint.y).a == 0)
                     {
-                        texture.SetPixel(currentPoint.x+1, currentPoint.y, border);
+                        texture.SetPixel(currentPoint.x+1, currentPoint.y, fillMarker);
                         notCheked.Add(new Point(currentPoint.x + 1, currentPoint.y));
                     }
                 }
@@ -190,7 +190,7 @@ namespace Effects
                 {
                     if (texture.GetPixel(currentPoint.x, currentPoint.y - 1).a == 0)
                     {
-                        texture.SetPixel(currentPoint.x, currentPoint.y - 1, border);
+                        texture.SetPixel(currentPoint.x, currentPoint.y - 1, fillMarker);
                         notCheked.Add(new Point(currentPoint.x, currentPoint.y - 1));
                     }
                 }
@@ -198,7 +198,7 @@ namespace Effects
                 {
                     if (texture.GetPixel(currentPoint.x, currentPoint.y + 1).a == 0)
                     {
-                        texture.SetPixel(currentPoint.x, currentPoint.y + 1, border);
+                        texture.SetPixel(currentPoint.x, currentPoint.y + 1, fillMarker);
                         notCheked.Add(new Point(currentPoint.x, currentPoint.y + 1));
                     }
                 }
@@ -217,7 +217,7 @@ namespace Effects
                     }
                     else
                     {
-                        if (texture.GetPixel(i, j) == border)
+                        if (texture.GetPixel(i, j) == fillMarker)
                         {
                             texture.SetPixel(i, j, Color.clear);
                         }

@@ -316,23 +316,23 @@ namespace Effects
         /// </summary>
         private void DrawOutline()
         {
-            Color cl;
+            Color fillMarker;
             // The marker colour must differ from m_Color so that the test below can tell outside
             // pixels apart from silhouette pixels.
             if (m_Color == Color.black)
             {
-                cl = Color.white;
+                fillMarker = Color.white;
             }
             else
             {
-                cl = Color.black;
+                fillMarker = Color.black;
             }
             // Breadth-first flood fill over clear pixels using 4-neighbours. Each pixel is marked
             // before it is queued, so no pixel is queued twice.
             List<Point> points = new List<Point>();
             Point point = new Point(0, 0);
             points.Add(point);
-            texture.SetPixel(0, 0, cl);
+            texture.SetPixel(0, 0, fillMarker);
             while (points.Count > 0)
             {
                 point = points[0];
@@ -340,7 +340,7 @@ namespace Effects
                 {
                     if (texture.GetPixel(point.x - 1, point.y).a == 0)
                     {
-                        texture.SetPixel(point.x - 1, point.y, cl);
+                        texture.SetPixel(point.x - 1, point.y, fillMarker);
                         points.Add(new Point(point.x - 1, point.y));
                     }
                 }
@@ -348,7 +348,7 @@ namespace Effects
                 {
                     if (texture.GetPixel(point.x + 1, point.y).a == 0)
                     {
-                        texture.SetPixel(point.x + 1, point.y, cl);
+                        texture.SetPixel(point.x + 1, point.y, fillMarker);
                         points.Add(new Point(point.x + 1, point.y));
                     }
                 }
@@ -356,7 +356,7 @@ namespace Effects
                 {
                     if (texture.GetPixel(point.x, point.y - 1).a == 0)
                     {
-                        texture.SetPixel(point.x, point.y - 1, cl);
+                        texture.SetPixel(point.x, point.y - 1, fillMarker);
                         points.Add(new Point(point.x, point.y - 1));
                     }
                 }
@@ -364,7 +364,7 @@ namespace Effects
                 {
                     if (texture.GetPixel(point.x, point.y + 1).a == 0)
                     {
-                        texture.SetPixel(point.x, point.y + 1, cl);
+                        texture.SetPixel(point.x, point.y + 1, fillMarker);
                         points.Add(new Point(point.x, point.y + 1));
                     }
                 }
@@ -385,7 +385,7 @@ namespace Effects
                     {
                         // Outside pixels marked by the flood fill go back to clear, leaving only
                         // the solid silhouette.
-                        if (texture.GetPixel(i, j) == cl)
+                        if (texture.GetPixel(i, j) == fillMarker)
                         {
                             texture.SetPixel(i, j, Color.clear);
                         }
