@@ -113,10 +113,10 @@ namespace Effects
             // Padded by m_Border on every side so the outline can grow past the silhouette, e.g.
             // 250 by 300 with m_Border 5 gives 260 by 310.
             result = new Texture2D(width + m_Border * 2, height + m_Border * 2);
-            GameObject obj = new GameObject();
-            obj.transform.SetParent(transform);
-            obj.name = "res";
-            sp = obj.AddComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+            GameObject resultObject = new GameObject();
+            resultObject.transform.SetParent(transform);
+            resultObject.name = "res";
+            sp = resultObject.AddComponent(typeof(SpriteRenderer)) as SpriteRenderer;
             // One sorting step below the prototype, so the outline draws behind the character.
             sp.sortingOrder = m_MeshRendererPrototype.sortingOrder - 1;
             // A new Texture2D does not start transparent. The alpha tests and the flood fill
@@ -197,23 +197,23 @@ namespace Effects
             maxX = Max(pointVert1.x, pointVert2.x, pointVert3.x);
             minY = Min(pointVert1.y, pointVert2.y, pointVert3.y);
             maxY = Max(pointVert1.y, pointVert2.y, pointVert3.y);
-            Vector2 vector = new Vector2(pointVert2.x - pointVert1.x, pointVert2.y - pointVert1.y);
-            Vector2 v = new Vector2(1, 0);
-            float cosA = (vector.x * v.x + vector.y * v.y) / (Mathf.Sqrt(vector.x * vector.x + vector.y * vector.y) * Mathf.Sqrt(v.x * v.x + v.y * v.y));
+            Vector2 edgeVector = new Vector2(pointVert2.x - pointVert1.x, pointVert2.y - pointVert1.y);
+            Vector2 xAxis = new Vector2(1, 0);
+            float cosA = (edgeVector.x * xAxis.x + edgeVector.y * xAxis.y) / (Mathf.Sqrt(edgeVector.x * edgeVector.x + edgeVector.y * edgeVector.y) * Mathf.Sqrt(xAxis.x * xAxis.x + xAxis.y * xAxis.y));
             // 57.29578 converts radians to degrees. Acos gives 0..180 and the sign of y extends it
             // to -180..180. A zero-length edge gives 0/0, which is NaN.
             alfaVert = 57.29578f * Mathf.Acos(cosA);
-            if (vector.y < 0)
+            if (edgeVector.y < 0)
             {
                 alfaVert = -alfaVert;
             }
             pointMesh1 = GetCoordinateMainPixel(m_Mesh.uv[m_Mesh.triangles[index1]]);
             pointMesh2 = GetCoordinateMainPixel(m_Mesh.uv[m_Mesh.triangles[index2]]);
             pointMesh3 = GetCoordinateMainPixel(m_Mesh.uv[m_Mesh.triangles[index3]]);
-            vector = new Vector2(pointMesh2.x - pointMesh1.x, pointMesh2.y - pointMesh1.y);
-            cosA = (vector.x * v.x + vector.y * v.y) / (Mathf.Sqrt(vector.x * vector.x + vector.y * vector.y) * Mathf.Sqrt(v.x * v.x + v.y * v.y));
+            edgeVector = new Vector2(pointMesh2.x - pointMesh1.x, pointMesh2.y - pointMesh1.y);
+            cosA = (edgeVector.x * xAxis.x + edgeVector.y * xAxis.y) / (Mathf.Sqrt(edgeVector.x * edgeVector.x + edgeVector.y * edgeVector.y) * Mathf.Sqrt(xAxis.x * xAxis.x + xAxis.y * xAxis.y));
             alfaMesh = 57.29578f * Mathf.Acos(cosA);
-            if (vector.y < 0)
+            if (edgeVector.y < 0)
             {
                 alfaMesh = -alfaMesh;
             }
@@ -281,9 +281,7 @@ namespace Effects
 
         private Color GetPixelColor(int index, int i, int j)
         {
-            int x = i;
-            int y = j;
-            return m_ArrayOfTexture[index].GetPixel(x, y);
+            return m_ArrayOfTexture[index].GetPixel(i, j);
         }
         /// <summary>
         /// Alternates between a fade to clear and a fade to m_Color, each step starting the next
@@ -625,9 +623,9 @@ namespace Effects
         /// Rotation is zeroed so the bounds give the unrotated sprite size and origin. It is
         /// restored afterwards.
         /// </summary>
-        private void DrawResultTexture(GameObject obj, int index)
+        private void DrawResultTexture(GameObject spriteObject, int index)
         {
-            SpriteRenderer sp = obj.GetComponent<SpriteRenderer>();
+            SpriteRenderer sp = spriteObject.GetComponent<SpriteRenderer>();
             float left = sp.bounds.min.x;
             float right = sp.bounds.max.x;
             float top = sp.bounds.max.y;
@@ -657,33 +655,33 @@ namespace Effects
         }
 
         /// <summary>
-        /// Puts obj at triangle vertex 1, mapped from vertex bounds into renderer bounds. It is
+        /// Puts spriteObject at triangle vertex 1, mapped from vertex bounds into renderer bounds. It is
         /// turned by the mesh edge angle minus textureAngle, which GetUV must set first.
         /// </summary>
-        private void ChangePosition(GameObject obj, int index)
+        private void ChangePosition(GameObject spriteObject, int index)
         {
-            float first1 = m_Mesh.vertices[m_Mesh.triangles[index1]].x;
-            float first2 = m_Mesh.vertices[m_Mesh.triangles[index1]].y;
-            float second1 = m_Mesh.vertices[m_Mesh.triangles[index2]].x;
-            float second2 = m_Mesh.vertices[m_Mesh.triangles[index2]].y;
-            float newX = first1 + 1;
-            float newY = first2;
-            Vector2 vector = new Vector2(second1 - first1, second2 - first2);
-            Vector2 v = new Vector2(1, 0);
-            Debug.Log(vector.x + " || " + vector.y);
-            float cosA = (vector.x * v.x + vector.y * v.y) / (Mathf.Sqrt(vector.x * vector.x + vector.y * vector.y) * Mathf.Sqrt(v.x * v.x + v.y * v.y));
+            float firstX = m_Mesh.vertices[m_Mesh.triangles[index1]].x;
+            float firstY = m_Mesh.vertices[m_Mesh.triangles[index1]].y;
+            float secondX = m_Mesh.vertices[m_Mesh.triangles[index2]].x;
+            float secondY = m_Mesh.vertices[m_Mesh.triangles[index2]].y;
+            float newX = firstX + 1;
+            float newY = firstY;
+            Vector2 edgeVector = new Vector2(secondX - firstX, secondY - firstY);
+            Vector2 xAxis = new Vector2(1, 0);
+            Debug.Log(edgeVector.x + " || " + edgeVector.y);
+            float cosA = (edgeVector.x * xAxis.x + edgeVector.y * xAxis.y) / (Mathf.Sqrt(edgeVector.x * edgeVector.x + edgeVector.y * edgeVector.y) * Mathf.Sqrt(xAxis.x * xAxis.x + xAxis.y * xAxis.y));
             alfa = 57.29578f * Mathf.Acos(cosA);
-            if (vector.y < 0)
+            if (edgeVector.y < 0)
             {
                 alfa = -alfa;
             }
             Debug.Log("Vert " + alfa);
-            first1 = (first1 - minVertX) / (maxVertX - minVertX);
-            first2 = (first2 - minVertY) / (maxVertY - minVertY);
-            first1 = left + first1 * (right - left);
-            first2 = bottom + first2 * (top - bottom);
-            obj.transform.position = new Vector2(first1, first2);
-            obj.transform.rotation = Quaternion.Euler(new Vector3(0, 0, alfa - textureAngle));
+            firstX = (firstX - minVertX) / (maxVertX - minVertX);
+            firstY = (firstY - minVertY) / (maxVertY - minVertY);
+            firstX = left + firstX * (right - left);
+            firstY = bottom + firstY * (top - bottom);
+            spriteObject.transform.position = new Vector2(firstX, firstY);
+            spriteObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, alfa - textureAngle));
         }
 
         /// <summary>
@@ -692,12 +690,12 @@ namespace Effects
         /// </summary>
         private void GetUV(int index)
         {
-            Vector2 vector = new Vector2(m_Mesh.uv[m_Mesh.triangles[index2]].x - m_Mesh.uv[m_Mesh.triangles[index1]].x, m_Mesh.uv[m_Mesh.triangles[index2]].y - m_Mesh.uv[m_Mesh.triangles[index1]].y);
-            Vector2 v = new Vector2(1, 0);
-            Debug.Log(vector.x + " || " + vector.y);
-            float cosA = (vector.x * v.x + vector.y * v.y) / (Mathf.Sqrt(vector.x * vector.x + vector.y * vector.y) * Mathf.Sqrt(v.x * v.x + v.y * v.y));
+            Vector2 edgeVector = new Vector2(m_Mesh.uv[m_Mesh.triangles[index2]].x - m_Mesh.uv[m_Mesh.triangles[index1]].x, m_Mesh.uv[m_Mesh.triangles[index2]].y - m_Mesh.uv[m_Mesh.triangles[index1]].y);
+            Vector2 xAxis = new Vector2(1, 0);
+            Debug.Log(edgeVector.x + " || " + edgeVector.y);
+            float cosA = (edgeVector.x * xAxis.x + edgeVector.y * xAxis.y) / (Mathf.Sqrt(edgeVector.x * edgeVector.x + edgeVector.y * edgeVector.y) * Mathf.Sqrt(xAxis.x * xAxis.x + xAxis.y * xAxis.y));
             textureAngle = 57.29578f * Mathf.Acos(cosA);
-            if (vector.y < 0)
+            if (edgeVector.y < 0)
             {
                 textureAngle = -textureAngle;
             }
@@ -744,12 +742,12 @@ namespace Effects
         /// </summary>
         private GameObject CreateSprite(int index)
         {
-            GameObject obj = Instantiate(new GameObject(), Vector3.zero, Quaternion.identity);
-            obj.name = "Sprite_" + index;
-            SpriteRenderer sp = obj.AddComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+            GameObject spriteObject = Instantiate(new GameObject(), Vector3.zero, Quaternion.identity);
+            spriteObject.name = "Sprite_" + index;
+            SpriteRenderer sp = spriteObject.AddComponent(typeof(SpriteRenderer)) as SpriteRenderer;
             sp.sortingOrder = 10 + index;
             sp.sprite = Sprite.Create(m_ArrayOfTexture[index], new Rect(0, 0, m_ArrayOfTexture[index].width, m_ArrayOfTexture[index].height), pivot);
-            return obj;
+            return spriteObject;
         }
 
         /// <summary>
