@@ -17,7 +17,7 @@ namespace Effects
 
 		public Point vector;
 
-		private float value = 1.1f;
+		private float tolerance = 1.1f;
 
 		public Line(Point p1, Point p2, Point p3)
 		{
@@ -69,11 +69,11 @@ namespace Effects
 				// The tolerance is not normalised by line length, so the band around long lines is
 				// thinner. For (0,0)-(10,10), a=-10 and b=10, so (0,1) gives 10 > 1.1, which is
 				// side 1.
-				if (a * p.x + b * p.y + c < -value)
+				if (a * p.x + b * p.y + c < -tolerance)
 				{
 					return -1;
 				}
-				else if (a * p.x + b * p.y + c > value)
+				else if (a * p.x + b * p.y + c > tolerance)
 				{
 					return 1;
 				}
@@ -111,11 +111,11 @@ namespace Effects
 						return 1;
 					}
 				}
-				if (a * x + b * y + c < -value)
+				if (a * x + b * y + c < -tolerance)
 				{
 					return -1;
 				}
-				else if (a * x + b * y + c > value)
+				else if (a * x + b * y + c > tolerance)
 				{
 					return 1;
 				}
@@ -128,9 +128,9 @@ namespace Effects
 
 		public bool isGoodSide(Point p)
 		{
-			int d = GetSide(p);
+			int pointSide = GetSide(p);
 			// A point within the tolerance band (0) counts as the allowed side.
-			if (d == side || d == 0)
+			if (pointSide == side || pointSide == 0)
 			{
 				return true;
 			}
@@ -139,8 +139,8 @@ namespace Effects
 
 		public bool isGoodSide(int x, int y)
 		{
-			int d = GetSide(x, y);
-			if (d == side || d == 0)
+			int pointSide = GetSide(x, y);
+			if (pointSide == side || pointSide == 0)
 			{
 				return true;
 			}
@@ -151,12 +151,12 @@ namespace Effects
 		{
 			// The smallest absolute dot product marks the most nearly perpendicular pair. Their
 			// shared endpoint is the corner, and Point2 is returned when Point1 is not shared.
-			float d = Mathf.Abs(l1.vector.x * l2.vector.x + l1.vector.y * l2.vector.y);
-			float e = Mathf.Abs(l1.vector.x * l3.vector.x + l1.vector.y * l3.vector.y);
-			float f = Mathf.Abs(l3.vector.x * l2.vector.x + l3.vector.y * l2.vector.y);
-			if (d < e)
+			float dot12 = Mathf.Abs(l1.vector.x * l2.vector.x + l1.vector.y * l2.vector.y);
+			float dot13 = Mathf.Abs(l1.vector.x * l3.vector.x + l1.vector.y * l3.vector.y);
+			float dot32 = Mathf.Abs(l3.vector.x * l2.vector.x + l3.vector.y * l2.vector.y);
+			if (dot12 < dot13)
 			{
-				if (d < f)
+				if (dot12 < dot32)
 				{
 					if (l1.Point1.Equals(l2.Point1) || l1.Point1.Equals(l2.Point2))
 					{
@@ -181,7 +181,7 @@ namespace Effects
 			}
 			else
 			{
-				if (e < f)
+				if (dot13 < dot32)
 				{
 					if (l1.Point1.Equals(l3.Point1) || l1.Point1.Equals(l3.Point2))
 					{
