@@ -16,7 +16,7 @@ namespace Effects
         [SerializeField]
         private GameObject m_PointSample;
         private Transform[] m_Points;
-        private GameObject obj;
+        private GameObject template;
         private GameObject result;
         private MeshFilter m_MeshFilter;
         private Mesh m_Mesh;
@@ -24,10 +24,10 @@ namespace Effects
         private int[] triangles;
         private void Start()
         {
-            obj = new GameObject();
-            // Instantiate clones the empty obj, so obj also stays in the scene as a second empty
+            template = new GameObject();
+            // Instantiate clones the empty template, so template also stays in the scene as a second empty
             // object.
-            result = Instantiate(obj,Vector3.zero,Quaternion.identity);
+            result = Instantiate(template,Vector3.zero,Quaternion.identity);
             result.name = "Result";
             m_MeshFilter = result.AddComponent<MeshFilter>();
             m_MeshRenderer = result.AddComponent<MeshRenderer>();
@@ -45,7 +45,7 @@ namespace Effects
             float radius = 1;
             // Rim vertices are spread evenly by angle. Example: 10 points gives one every 36°, at
             // radius 0.4 to 1.
-            float angle = 360f / m_CountPoints;
+            float angleStep = 360f / m_CountPoints;
             float currentAngle = 0;
             Vector3 currentPoint = new Vector3();
             for (int i = 1; i < vertices.Length; i++)
@@ -54,7 +54,7 @@ namespace Effects
                 currentPoint.x = radius * Mathf.Cos(currentAngle * Mathf.Deg2Rad);
                 currentPoint.y = radius * Mathf.Sin(currentAngle * Mathf.Deg2Rad);
                 vertices[i] = currentPoint;
-                currentAngle += angle;
+                currentAngle += angleStep;
             }
             m_Mesh.vertices = vertices;
             for (int i = 0; i < m_Mesh.vertices.Length; i++)
