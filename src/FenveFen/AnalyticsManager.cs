@@ -131,11 +131,11 @@ namespace FenveFen
                         {
                             if (!string.IsNullOrEmpty(str_param))
                             {
-                                int palka = str_param.IndexOf(':');
-                                if (palka > 0 && palka < str_param.Length - 1)
+                                int colon_index = str_param.IndexOf(':');
+                                if (colon_index > 0 && colon_index < str_param.Length - 1)
                                 {
-                                    string key = str_param.Substring(0, palka);
-                                    string str_value = str_param.Substring(palka + 1);
+                                    string key = str_param.Substring(0, colon_index);
+                                    string str_value = str_param.Substring(colon_index + 1);
                                     object value;
 
                                     // определяем flot/ing/string
@@ -146,17 +146,17 @@ namespace FenveFen
                                     // for text that float rejects.
                                     if (float.TryParse(str_value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float_value))
                                     {
-                                        value = (object)float_value;
+                                        value = float_value;
                                         LogMessage(unity_event_name + " param " + key + " is float");
                                     }
                                     else if (int.TryParse(str_value, out int_value))
                                     {
-                                        value = (object)int_value;
+                                        value = int_value;
                                         LogMessage(unity_event_name + " param " + key + " is int");
                                     }
                                     else
                                     {
-                                        value = (object)str_value;
+                                        value = str_value;
                                         LogMessage(unity_event_name + " param " + key + " is string");
                                     }
 
