@@ -52,9 +52,9 @@ namespace FenveFen
             if (use_qeue == false)
             {
                 // The first offer that shows ends the search.
-                for (int offer = 0; offer < offers.Count; ++offer)
+                for (int offer_index = 0; offer_index < offers.Count; ++offer_index)
                 {
-                    if (offers[offer].TryShow(current_scene, target_scene) == true)
+                    if (offers[offer_index].TryShow(current_scene, target_scene) == true)
                         return true;
                 }
                 return false;
