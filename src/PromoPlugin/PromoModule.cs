@@ -32,7 +32,7 @@ namespace PromoPlugin
 
         private int max_retry_efforts = 5;
 
-        private List<string> enqueued_budnles = new List<string>();
+        private List<string> enqueued_bundles = new List<string>();
 
         private List<PromoItem> promo_set = new List<PromoItem>();
 
@@ -90,8 +90,8 @@ namespace PromoPlugin
 
         private void CheckVersion()
         {
-            int @int = PlayerPrefs.GetInt("PromoVersion", -1);
-            if (@int < promo_version)
+            int saved_version = PlayerPrefs.GetInt("PromoVersion", -1);
+            if (saved_version < promo_version)
             {
                 ClearLocalData();
                 PlayerPrefs.SetString(last_promo_upd, string.Empty);
@@ -121,7 +121,7 @@ namespace PromoPlugin
 
         private void LoadLocalResources()
         {
-            string path = GetExternalPath() + "promo_data.json";
+            string path = GetExternalPath() + promo_data_file;
             if (File.Exists(path))
             {
                 string data = File.ReadAllText(path);
@@ -143,17 +143,17 @@ namespace PromoPlugin
                 string path = GetIconPath(app_bundle);
                 if (path != null && File.Exists(path))
                 {
-                    Texture2D texture2D = new Texture2D(300, 300);
-                    texture2D.LoadImage(File.ReadAllBytes(path));
-                    CacheIcon(app_bundle, texture2D);
+                    Texture2D icon = new Texture2D(300, 300);
+                    icon.LoadImage(File.ReadAllBytes(path));
+                    CacheIcon(app_bundle, icon);
                 }
             }
         }
 
         public void LoadPromoSet(string bundle = "", int platform = -1, bool ignore_timer = false)
         {
-            DateTime.TryParse(PlayerPrefs.GetString(last_promo_upd, DateTime.Now.ToString()), out DateTime result);
-            if (result <= DateTime.Now || ignore_timer)
+            DateTime.TryParse(PlayerPrefs.GetString(last_promo_upd, DateTime.Now.ToString()), out DateTime next_update);
+            if (next_update <= DateTime.Now || ignore_timer)
             {
                 StartCoroutine(ReceivePromoSet(bundle, platform));
             }
@@ -228,9 +228,9 @@ namespace PromoPlugin
                 for (int i = 0; i < promo_set.Count; i++)
                 {
                     string app_bundle = promo_set[i].app_bundle;
-                    if (!enqueued_budnles.Contains(app_bundle))
+                    if (!enqueued_bundles.Contains(app_bundle))
                     {
-                        enqueued_budnles.Add(app_bundle);
+                        enqueued_bundles.Add(app_bundle);
                         list.Add(new PackageInfo(app_bundle, promo_set[i].icon_url));
                     }
                 }
@@ -265,7 +265,7 @@ namespace PromoPlugin
                 if (string.IsNullOrEmpty(www.error))
                 {
                     icon = www.texture;
-                    if ((float)icon.width < 100f)
+                    if (icon.width < 100f)
                     {
                         Destroy(icon);
                         icon = null;
@@ -364,8 +364,7 @@ namespace PromoPlugin
             }
             try
             {
-                PromoData result = JsonUtility.FromJson<PromoData>(raw_set);
-                return result;
+                return JsonUtility.FromJson<PromoData>(raw_set);
             }
             catch (Exception ex)
             {
@@ -382,7 +381,7 @@ namespace PromoPlugin
                 {
                     Directory.CreateDirectory(GetExternalPath());
                 }
-                File.WriteAllText(GetExternalPath() + "promo_data.json", data);
+                File.WriteAllText(GetExternalPath() + promo_data_file, data);
                 SetNextPromoUpdate();
             }
         }
@@ -393,7 +392,7 @@ namespace PromoPlugin
             {
                 SaveIcon(icon, bundle);
                 icons_cache.Add(bundle, icon);
-                if (enqueued_budnles.Remove(bundle))
+                if (enqueued_bundles.Remove(bundle))
                 {
                     AnnounceAvailableItem(bundle);
                 }
