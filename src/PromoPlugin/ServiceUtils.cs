@@ -16,23 +16,23 @@ namespace PromoPlugin
 
         public static bool IsAppInstalled(string bundleID)
         {
-            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-            using AndroidJavaObject androidJavaObject2 = androidJavaObject.Call<AndroidJavaObject>("getPackageManager");
-            AndroidJavaObject androidJavaObject3 = null;
+            using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+            AndroidJavaObject launchIntent = null;
             try
             {
-                androidJavaObject3 = androidJavaObject2.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+                launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
             }
             catch (Exception)
             {
             }
             if (PromoModule.debug)
             {
-                Debug.Log(bundleID + " installed = " + (androidJavaObject3 != null));
+                Debug.Log(bundleID + " installed = " + (launchIntent != null));
             }
-            androidJavaObject3?.Dispose();
-            return androidJavaObject3 != null;
+            launchIntent?.Dispose();
+            return launchIntent != null;
         }
 
         public static bool IsMobilePlatform()
@@ -42,12 +42,12 @@ namespace PromoPlugin
 
         public static bool IsAppAllowed(string bundleID)
         {
-            bool flag = !IsAppInstalled(bundleID) && !GetAppBundle().Equals(bundleID);
+            bool allowed = !IsAppInstalled(bundleID) && !GetAppBundle().Equals(bundleID);
             if (PromoModule.debug)
             {
-                Debug.Log("PromoModule: IsAppAllowed (" + bundleID + ") = " + flag);
+                Debug.Log("PromoModule: IsAppAllowed (" + bundleID + ") = " + allowed);
             }
-            return flag;
+            return allowed;
         }
 
         public static void OverridePlatform(int target = -1)
@@ -58,15 +58,14 @@ namespace PromoPlugin
 
         public static int GetPlatform()
         {
-            int num = 0;
-            num = 0;
-            return (platform_override < 0) ? num : platform_override;
+            int platform = 0;
+            return (platform_override < 0) ? platform : platform_override;
         }
 
-        public static string GetPlatformName(int p = -1)
+        public static string GetPlatformName(int platform = -1)
         {
             string result = string.Empty;
-            switch ((p < 0) ? GetPlatform() : p)
+            switch ((platform < 0) ? GetPlatform() : platform)
             {
                 case 0:
                     result = "Android";
