@@ -32,10 +32,10 @@ namespace PromoPlugin
             {
                 canvas_group = base.gameObject.AddComponent<CanvasGroup>();
             }
-            Canvas componentInParent = GetComponentInParent<Canvas>();
-            if (componentInParent != null)
+            Canvas canvas = GetComponentInParent<Canvas>();
+            if (canvas != null)
             {
-                componentInParent.pixelPerfect = false;
+                canvas.pixelPerfect = false;
             }
             HidePromo(hide: true);
         }
@@ -122,45 +122,45 @@ namespace PromoPlugin
         private void ReorderItems()
         {
             items_order.Clear();
-            float num = float.MinValue;
-            float num2 = float.MaxValue;
-            List<int> list = new List<int>();
+            float max_weight = float.MinValue;
+            float min_weight = float.MaxValue;
+            List<int> repeat_counts = new List<int>();
             for (int i = 0; i < items.Count; i++)
             {
                 float app_weight = items[i].app_weight;
-                if (app_weight > num)
+                if (app_weight > max_weight)
                 {
-                    num = app_weight;
+                    max_weight = app_weight;
                 }
-                if (app_weight < num2)
+                if (app_weight < min_weight)
                 {
-                    num2 = app_weight;
+                    min_weight = app_weight;
                 }
             }
-            int num3 = Mathf.CeilToInt((float)items.Count * weight_scale);
+            int max_repeats = Mathf.CeilToInt(items.Count * weight_scale);
             for (int j = 0; j < items.Count; j++)
             {
-                int item = Mathf.CeilToInt(Mathf.Clamp(items[j].app_weight / num * (float)num3, 1f, num3));
-                list.Add(item);
+                int repeat_count = Mathf.CeilToInt(Mathf.Clamp(items[j].app_weight / max_weight * max_repeats, 1f, max_repeats));
+                repeat_counts.Add(repeat_count);
             }
             for (int k = 0; k < items.Count; k++)
             {
                 items_order.Add(k);
             }
-            for (int l = 0; l < list.Count; l++)
+            for (int l = 0; l < repeat_counts.Count; l++)
             {
-                if (list[l] <= 1)
+                if (repeat_counts[l] <= 1)
                 {
                     continue;
                 }
-                int c = Mathf.FloorToInt(items_order.Count / list[l]);
-                int num4 = items_order.FindIndex((int X) => X == l);
-                if (num4 >= 0)
+                int spacing = Mathf.FloorToInt(items_order.Count / repeat_counts[l]);
+                int first_index = items_order.FindIndex((int X) => X == l);
+                if (first_index >= 0)
                 {
-                    for (int m = 0; m < list[l] - 1; m++)
+                    for (int m = 0; m < repeat_counts[l] - 1; m++)
                     {
-                        int num5 = (num4 + (m + 1) * c + m) % items_order.Count;
-                        items_order.Insert(num5, l);
+                        int insert_index = (first_index + (m + 1) * spacing + m) % items_order.Count;
+                        items_order.Insert(insert_index, l);
                     }
                 }
                 else
@@ -184,8 +184,7 @@ namespace PromoPlugin
             string text = "PromoUI GetItems(), received items " + items.Count + "\n";
             for (int i = 0; i < set.Count; i++)
             {
-                string text2 = text;
-                text = text2 + "| " + set[i].app_bundle + " | " + set[i].app_alias + " | " + set[i].app_name + "|\n";
+                text = text + "| " + set[i].app_bundle + " | " + set[i].app_alias + " | " + set[i].app_name + "|\n";
             }
             Debug.Log("PromoModule: " + text);
         }
