@@ -11,7 +11,7 @@ public class ButtonScript : MonoBehaviour {
     private float time = 0.05f;
     private float scaleX = 1.2f, scaleY = 0.6f;
     private bool isDown = false;
-    float x = 0.5f, y = 0.5f;
+    float restScaleX = 0.5f, restScaleY = 0.5f;
 
     [SerializeField]
     private Scenes m_TargetScene;
@@ -21,8 +21,8 @@ public class ButtonScript : MonoBehaviour {
     {
         // The scale captured here is the rest size the squash returns to; scaleX and scaleY
         // multiply it, e.g. 1 becomes 1.2 by 0.6.
-        x = transform.localScale.x;
-        y = transform.localScale.y;
+        restScaleX = transform.localScale.x;
+        restScaleY = transform.localScale.y;
     }
 
     void OnMouseDown()
@@ -31,11 +31,11 @@ public class ButtonScript : MonoBehaviour {
         if (isDown == false)
         {
             isDown = true;
-            gameObject.transform.DOScaleX(x * scaleX, time);
-            gameObject.transform.DOScaleY(y * scaleY, time).OnComplete(delegate ()
+            gameObject.transform.DOScaleX(restScaleX * scaleX, time);
+            gameObject.transform.DOScaleY(restScaleY * scaleY, time).OnComplete(delegate ()
             {
-                gameObject.transform.DOScaleX(x, time);
-                gameObject.transform.DOScaleY(y, time);
+                gameObject.transform.DOScaleX(restScaleX, time);
+                gameObject.transform.DOScaleY(restScaleY, time);
             });
         }
     }
@@ -53,9 +53,9 @@ public class ButtonScript : MonoBehaviour {
         isDown = false;
     }
 
-    void iq()
+    void ResetScale()
     {
-        gameObject.transform.DOScaleX(x, time);
-        gameObject.transform.DOScaleY( y, time);
+        gameObject.transform.DOScaleX(restScaleX, time);
+        gameObject.transform.DOScaleY( restScaleY, time);
     }
 }
