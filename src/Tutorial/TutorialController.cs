@@ -183,7 +183,7 @@ namespace Tutorial {
             });
         }
 
-        private void tx() {
+        private void NextStep() {
             m_CurrentStep++;
             if (m_CurrentStep == m_AnimationList.Count) {
                 NewCycle();
