@@ -400,10 +400,10 @@ public class DataScript : MonoBehaviour
             // repeatedly for the music to rotate.
             if (Time.time - timeLastChangeBackgroundMusic > timerForChangeMusic)
             {
-                var tmpIndex = indexLastBackgroundMusic;
+                var previousIndex = indexLastBackgroundMusic;
                 // Redraws until the index differs from the previous track, so the same song never
                 // plays twice in a row. The list needs at least two entries for this loop to end.
-                while (tmpIndex == indexLastBackgroundMusic)
+                while (previousIndex == indexLastBackgroundMusic)
                 {
                     indexLastBackgroundMusic = UnityEngine.Random.Range(0, backroundMusicList.Length);
                 }
@@ -530,29 +530,29 @@ public class DataScript : MonoBehaviour
     /// <summary>
     /// Анимация для предметов, что обсчитываются по контуру)
     /// </summary>
-    /// <param name="duration"> False is increase. True is decreace </param>
-    private void ConturAnimation(SpriteRenderer contur, float time, bool duration)
+    /// <param name="fadeOut"> False is increase. True is decreace </param>
+    private void ConturAnimation(SpriteRenderer contur, float time, bool fadeOut)
     {
         // Each tween re-calls this method with the flag flipped from OnComplete, so the outline
-        // alternates between clear and white. The "duration" flag picks the direction: true fades
+        // alternates between clear and white. The "fadeOut" flag picks the direction: true fades
         // to clear.
         if (isActiveContur)
         {
-            if (duration)
+            if (fadeOut)
             {
-                contur.DOColor(Color.clear, time).OnComplete(() => { ConturAnimation(contur, time, !duration); });
+                contur.DOColor(Color.clear, time).OnComplete(() => { ConturAnimation(contur, time, !fadeOut); });
             }
             else
             {
-                contur.DOColor(Color.white, time).OnComplete(() => { ConturAnimation(contur, time, !duration); });
+                contur.DOColor(Color.white, time).OnComplete(() => { ConturAnimation(contur, time, !fadeOut); });
             }
         }
     }
 
-    public void StartAnimation( SpriteRenderer contur, float time, bool duration)
+    public void StartAnimation( SpriteRenderer contur, float time, bool fadeOut)
     {
         isActiveContur = true;
-        ConturAnimation(contur, time, duration);
+        ConturAnimation(contur, time, fadeOut);
     }
 
     public void StopAnimation()
