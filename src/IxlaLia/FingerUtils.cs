@@ -91,20 +91,20 @@ namespace IxlaLia {
     public static void KillAndClear(this Sequence seq) {
       if(seq != null) {
         if(seq.IsActive()) {
-          ((Tween)seq).Kill(true);
+          seq.Kill(true);
           seq = null;
         }
       }
     }
 
     public static T[] Copy<T>(T[] array) {
-      T[] a = new T[array.Length];
+      T[] copy = new T[array.Length];
 
       for(int i = 0; i < array.Length; i++) {
-        a[i] = array[i];
+        copy[i] = array[i];
       }
 
-      return a;
+      return copy;
     }
 
     public static List<T> Copy<T>(List<T> list) {
