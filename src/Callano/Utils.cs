@@ -18,13 +18,13 @@ namespace Callano
             return track;
         }
 
-        public static TrackEntry SetAnimationWithDuration(this Spine.AnimationState state, int trackIndex, string animationName, bool loop, float duration)
+        public static TrackEntry SetAnimationWithDuration(this Spine.AnimationState state, int trackIndex, string animationName, bool loop, float progress)
         {
             TrackEntry track = state.SetAnimation(trackIndex, animationName, loop);
-            // Lerp clamps duration to 0–1 and scales it to a percentage of the animation length.
+            // Lerp clamps progress to 0–1 and scales it to a percentage of the animation length.
             // For example, 0.5 starts the track halfway through.
-            duration = Mathf.Lerp(0f, 100f, duration);
-            track.TrackTime = track.Animation.Duration * duration / 100f;
+            progress = Mathf.Lerp(0f, 100f, progress);
+            track.TrackTime = track.Animation.Duration * progress / 100f;
 
             return track;
         }
