@@ -53,8 +53,7 @@ namespace Alrelix
             // this line throws.
             GetComponent<Collider>().enabled = false; // we never need this, and it gets in the way.
 
-            int myCapacity = pathList.Count;
-            _pathDic = new Dictionary<string, PathData>(myCapacity);
+            _pathDic = new Dictionary<string, PathData>(pathList.Count);
             for (int i = 0; i < pathList.Count; i++)
             {
                 // Dictionary.Add throws on a duplicate or null pathName, so every path needs a
