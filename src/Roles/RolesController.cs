@@ -119,11 +119,11 @@ namespace Roles
             m_RiceInPlateScript.Hide();
         }
 
-        private void StopSound(params string[] songs)
+        private void StopSound(params string[] sounds)
         {
-            foreach (string sr in songs)
+            foreach (string sound in sounds)
             {
-                AudioController.StopSound(sr);
+                AudioController.StopSound(sound);
             }
         }
 
