@@ -221,7 +221,7 @@ namespace Roles
 
         float Distance(Point p1, Point p2)
         {
-            return (float)Mathf.Sqrt((p1.x - p2.x) * (p1.x - p2.x) + (p1.y - p2.y) * (p1.y - p2.y));
+            return Mathf.Sqrt((p1.x - p2.x) * (p1.x - p2.x) + (p1.y - p2.y) * (p1.y - p2.y));
         }
 
         bool ChekColorOfPixel(Color _color)
@@ -411,11 +411,11 @@ namespace Roles
                 y = k4 * x + b4;
                 p4 = new Point((int)x, (int)y);
 
-                List<Point> ppp = new List<Point>();
-                ppp.Add(p1);
-                ppp.Add(p2);
-                ppp.Add(p3);
-                ppp.Add(p4);
+                List<Point> corners = new List<Point>();
+                corners.Add(p1);
+                corners.Add(p2);
+                corners.Add(p3);
+                corners.Add(p4);
 
                 int left = FindMin(p1.x, p2.x, p3.x, p4.x) - 1;
                 if(left < 0) { left = 0; }
@@ -426,10 +426,10 @@ namespace Roles
                 int top = FindMax(p1.y, p2.y, p3.y, p4.y) + 1;
                 if(top > texture.height) { top = texture.height; }
 
-                Point l = Left(ppp);
-                Point r = Right(ppp);
-                Point t = Top(ppp);
-                Point b = Bottom(ppp);
+                Point l = Left(corners);
+                Point r = Right(corners);
+                Point t = Top(corners);
+                Point b = Bottom(corners);
 
                 // The four edges are rebuilt from the extreme corners; the fill test keeps pixels
                 // below the upper two edges and above the lower two.
@@ -541,36 +541,36 @@ namespace Roles
 
         Point Right(List<Point> points)
         {
-            float minX = points[0].x;
-            int minPos = 0;
+            float maxX = points[0].x;
+            int maxPos = 0;
 
             for (int i = 0; i < points.Count; i++)
             {
-                if (points[i].x > minX)
+                if (points[i].x > maxX)
                 {
-                    minX = points[i].x;
-                    minPos = i;
+                    maxX = points[i].x;
+                    maxPos = i;
                 }
             }
 
-            return points[minPos];
+            return points[maxPos];
         }
 
         Point Top(List<Point> points)
         {
-            float minY = points[0].y;
-            int minPos = 0;
+            float maxY = points[0].y;
+            int maxPos = 0;
 
             for (int i = 0; i < points.Count; i++)
             {
-                if (points[i].y > minY)
+                if (points[i].y > maxY)
                 {
-                    minY = points[i].y;
-                    minPos = i;
+                    maxY = points[i].y;
+                    maxPos = i;
                 }
             }
 
-            return points[minPos];
+            return points[maxPos];
         }
 
         Point Bottom(List<Point> points)
@@ -631,7 +631,7 @@ namespace Roles
             StopCoroutine(m_Draw);
         }
 
-        IEnumerator DrawTexture(Texture2D t, Texture2D e)
+        IEnumerator DrawTexture(Texture2D canvas, Texture2D exampleTexture)
         {
             isActive = true;
             OnMouseDown();
