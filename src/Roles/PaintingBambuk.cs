@@ -372,9 +372,9 @@ namespace Roles
                 y_min = k3 * x_min + b3;
                 pointOfRect2 = new Point((int)x_min, (int)y_min);
 
-                float tmp_difference = Distance(pointOfRect1, pointOfRect2) / 2;
-                b1 += tmp_difference + 2;
-                b2 -= tmp_difference + 2;
+                float halfWidth = Distance(pointOfRect1, pointOfRect2) / 2;
+                b1 += halfWidth + 2;
+                b2 -= halfWidth + 2;
 
                 // The same intersection at the end point gives the other two corners.
                 qa = 1 + k4 * k4;
@@ -513,13 +513,13 @@ namespace Roles
         /// </summary>
         Point Left(List<Point> points)
         {
-            var r = points[0].x;
+            var minX = points[0].x;
             var left = 0;
             for (var i = 0; i < points.Count; i++)
             {
-                if ((points[i].x < r) == true)
+                if ((points[i].x < minX) == true)
                 {
-                    r = points[i].x;
+                    minX = points[i].x;
                     left = i;
                 }
             }
@@ -528,13 +528,13 @@ namespace Roles
 
         Point Right(List<Point> points)
         {
-            var r = points[0].x;
+            var maxX = points[0].x;
             var right = 0;
             for (var i = 0; i < points.Count; i++)
             {
-                if ((points[i].x > r) == true)
+                if ((points[i].x > maxX) == true)
                 {
-                    r = points[i].x;
+                    maxX = points[i].x;
                     right = i;
                 }
             }
@@ -543,13 +543,13 @@ namespace Roles
 
         Point Top(List<Point> points)
         {
-            var r = points[0].y;
+            var maxY = points[0].y;
             var top = 0;
             for (var i = 0; i < points.Count; i++)
             {
-                if ((points[i].y > r) == true)
+                if ((points[i].y > maxY) == true)
                 {
-                    r = points[i].y;
+                    maxY = points[i].y;
                     top = i;
                 }
             }
@@ -558,13 +558,13 @@ namespace Roles
 
         Point Bottom(List<Point> points)
         {
-            var r = points[0].y;
+            var minY = points[0].y;
             var bottom = 0;
             for (var i = 0; i < points.Count; i++)
             {
-                if ((points[i].y < r) == true)
+                if ((points[i].y < minY) == true)
                 {
-                    r = points[i].y;
+                    minY = points[i].y;
                     bottom = i;
                 }
             }
@@ -620,9 +620,9 @@ namespace Roles
             StartCoroutine(DrawTexture(texture, m_ExampleTexture, target));
         }
         // рисование в родной текстуре
-        IEnumerator DrawTexture(Texture2D t, Texture2D e, GameObject target)
+        IEnumerator DrawTexture(Texture2D canvas, Texture2D exampleTexture, GameObject target)
         {
-            int startY = e.height - 1;
+            int startY = exampleTexture.height - 1;
             while(startY>0)
             {
                 int count = 0;
@@ -632,14 +632,14 @@ namespace Roles
                 // the target's world y, using the same mapping as the mouse handlers.
                 int end = startY - Mathf.RoundToInt((texture.height) / (top - bot) * (target.transform.position.y - bot)) - 1;
 
-                for (int i = 0; i < t.width; i++)
+                for (int i = 0; i < canvas.width; i++)
                 {
                     for(int j=startY;j>=startY-end;j--)
                     {
-                        Color col = e.GetPixel(i, j);
+                        Color col = exampleTexture.GetPixel(i, j);
                         if(col.a>0)
                         {
-                            t.SetPixel(i, j, col);
+                            canvas.SetPixel(i, j, col);
                             count++;
                         }
                     }
@@ -647,7 +647,7 @@ namespace Roles
                 
                 startY -= end;
                
-                t.Apply();
+                canvas.Apply();
                 // Stops once a step reveals no visible pixel and the target no longer moves down;
                 // transparent rows on the way do not stop it.
                 if (count == 0 && end <= 0) break;
