@@ -73,14 +73,14 @@ namespace Roles
             m_ExampleTexture = m_ExampleSprite.texture;
             m_StartColor = m_SpriteRenderer.color;
             m_WhiteColor = m_White.color;
-            Texture2D _texture = m_SpriteRenderer.sprite.texture;
+            Texture2D sourceTexture = m_SpriteRenderer.sprite.texture;
             // Drawing happens on a writable copy of the sprite texture. The original texture is
             // kept as m_ExampleTexture, which supplies both the shape and the colours for
             // painting.
-            texture = new Texture2D(_texture.width, _texture.height);
+            texture = new Texture2D(sourceTexture.width, sourceTexture.height);
 
-            texture.SetPixels(_texture.GetPixels());
-            size = new Vector2(_texture.width, _texture.height);
+            texture.SetPixels(sourceTexture.GetPixels());
+            size = new Vector2(sourceTexture.width, sourceTexture.height);
             // The sprite is rebuilt from the copy with a centred pivot, so every edit to texture
             // shows on screen once Apply is called.
             m_SpriteRenderer.sprite = Sprite.Create(texture, new Rect(Vector2.zero, new Vector2(size.x, size.y)), new Vector2(0.5f, 0.5f));
@@ -100,9 +100,9 @@ namespace Roles
             }
             // After the copy, every pixel is cleared, so the sprite starts fully invisible and
             // only Painting reveals it.
-            for (int x = 0; x < _texture.width; x++)
+            for (int x = 0; x < sourceTexture.width; x++)
             {
-                for (int y = 0; y < _texture.height; y++)
+                for (int y = 0; y < sourceTexture.height; y++)
                 {
                     texture.SetPixel(x, y, Color.clear);
                 }
@@ -281,8 +281,8 @@ namespace Roles
         Vector2 FindCoordinatePixel(int _x, int _y)
         {
             Vector2 _p = new Vector2();
-            _p.x = left + ((float)_x / (float)texture.width) * width;
-            _p.y = bottom + ((float)_y / (float)texture.height) * height;
+            _p.x = left + ((float)_x / texture.width) * width;
+            _p.y = bottom + ((float)_y / texture.height) * height;
 
 
             _p.x -= O.x;
