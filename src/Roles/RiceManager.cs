@@ -38,8 +38,8 @@ namespace Roles
         private Color m_StartSauceColor;
         private Color m_StartSmallSauceColor;
         private Color m_StartBigRiceColor;
-        private Color color1;
-        private Color color2;
+        private Color m_SauceColor;
+        private Color m_SmallSauceColor;
         /// <summary>
         /// Colour the big rice is tinted towards while mixing; MixingHardMode and StartMixing both
         /// end at this value.
@@ -159,8 +159,8 @@ namespace Roles
                 m_AllRice[i].Init(target);
             }
 
-            color1 = m_Sauce.color;
-            color2 = m_SmallSauce.color;
+            m_SauceColor = m_Sauce.color;
+            m_SmallSauceColor = m_SmallSauce.color;
         }
 
         /// <summary>
