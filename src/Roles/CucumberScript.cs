@@ -78,10 +78,10 @@ namespace Roles
 			// until the tween finishes because isDown blocks further taps.
 			m_RandomCucumber = Random.Range(0, m_ListOfCucumberIndexes.Count);
 			m_SelectedCucumber.Add(m_ListOfCucumberIndexes[m_RandomCucumber]);
-			SpriteRenderer m_SpriteRenderer = m_PiecesOfCucumber[m_ListOfCucumberIndexes[m_RandomCucumber]].GetComponent<SpriteRenderer>();
+			SpriteRenderer spriteRenderer = m_PiecesOfCucumber[m_ListOfCucumberIndexes[m_RandomCucumber]].GetComponent<SpriteRenderer>();
 			// Raises the piece by 10 sorting layers while it flies, so it draws over the pieces it
 			// passes; the completion handler lowers it again.
-			m_SpriteRenderer.sortingOrder += 10;
+			spriteRenderer.sortingOrder += 10;
 			// Slot order is fixed: the nth tap goes to m_PositionToMove[n], whichever piece is
 			// chosen.
 			m_PiecesOfCucumber[m_ListOfCucumberIndexes[m_RandomCucumber]].DORotate(m_PositionToMove[m_CountCucumber].rotation.eulerAngles, m_MoveTime).SetId(RolesController.Instance.GetID());
@@ -89,7 +89,7 @@ namespace Roles
 			m_PiecesOfCucumber[m_ListOfCucumberIndexes[m_RandomCucumber]].DOScale(m_PositionToMove[m_CountCucumber].localScale.x, m_MoveTime).SetId(RolesController.Instance.GetID());
 			m_PiecesOfCucumber[m_ListOfCucumberIndexes[m_RandomCucumber]].transform.DOMove(m_PositionToMove[m_CountCucumber].position, m_MoveTime).SetEase(Ease.Linear).OnComplete(delegate ()
 			{
-				m_SpriteRenderer.sortingOrder -= 10;
+				spriteRenderer.sortingOrder -= 10;
 				m_PiecesOfCucumber[m_ListOfCucumberIndexes[m_RandomCucumber]].gameObject.GetComponent<SpriteRenderer>().material = DataScript.Instance.GetSplatter();
 				// The piece is removed from the pool only after it lands; doing it earlier would
 				// shift the index that the lines above still use.

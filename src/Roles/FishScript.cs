@@ -84,14 +84,14 @@ namespace Roles
 			// landing.
 			m_RandomFish = Random.Range(0, m_ListOfFishIndexes.Count);
 			m_SelectedFish.Add(m_ListOfFishIndexes[m_RandomFish]);
-			SpriteRenderer m_SpriteRenderer = m_PiecesOfFish[m_ListOfFishIndexes[m_RandomFish]].GetComponent<SpriteRenderer>();
-			m_SpriteRenderer.sortingOrder += 10;
+			SpriteRenderer spriteRenderer = m_PiecesOfFish[m_ListOfFishIndexes[m_RandomFish]].GetComponent<SpriteRenderer>();
+			spriteRenderer.sortingOrder += 10;
 			m_PiecesOfFish[m_ListOfFishIndexes[m_RandomFish]].DORotate(m_PositionToMove[m_CountFish].rotation.eulerAngles, m_MoveTime).SetId(RolesController.Instance.GetID());
 			// Uniform scale taken from the slot's x scale only.
 			m_PiecesOfFish[m_ListOfFishIndexes[m_RandomFish]].DOScale(m_PositionToMove[m_CountFish].localScale.x, m_MoveTime).SetId(RolesController.Instance.GetID());
 			m_PiecesOfFish[m_ListOfFishIndexes[m_RandomFish]].transform.DOMove(m_PositionToMove[m_CountFish].position, m_MoveTime).SetEase(Ease.Linear).OnComplete(delegate ()
 			{
-				m_SpriteRenderer.sortingOrder -= 10;
+				spriteRenderer.sortingOrder -= 10;
 				m_PiecesOfFish[m_ListOfFishIndexes[m_RandomFish]].gameObject.GetComponent<SpriteRenderer>().material = DataScript.Instance.GetSplatter();
 				// Removed after landing, because the lines above index through m_RandomFish.
 				m_ListOfFishIndexes.RemoveAt(m_RandomFish);
