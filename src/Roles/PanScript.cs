@@ -160,12 +160,12 @@ namespace Roles
         {
             if (DataScript.Instance.GameMode && isActive)
             {
-                Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                vector.z = 0f;
+                Vector3 position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                position.z = 0f;
                 // The offset keeps the pan from hiding under the pointer.
-                vector.x -= 0.5f;
-                vector.y += 0.5f;
-                this.transform.position = vector;
+                position.x -= 0.5f;
+                position.y += 0.5f;
+                this.transform.position = position;
             }
         }
 
@@ -191,12 +191,12 @@ namespace Roles
                 Vector3 position = transform.position;
                 position.y += 0.7f;
 
-                Vector3[] vectors = new Vector3[1] { m_PanContur.transform.position };
+                Vector3[] path = new Vector3[1] { m_PanContur.transform.position };
 
                 tutorial = new TutorialItem[2]
                 {
                     new TutorialItem(FingerAnimations.Tap_Down, position, 0, false, 50, 0, "Default"),
-                    new TutorialItem(FingerAnimations.None, position, vectors, false, 2f)
+                    new TutorialItem(FingerAnimations.None, position, path, false, 2f)
                 };
             }
             // Tween and tutorial ids come from RolesController so they can be stopped as a group.
